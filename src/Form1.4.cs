@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Web;
 using System.Net;
 using System.IO;
-using Soft_Skin;
 using System.Text.RegularExpressions;
 using System.Management;
 using System.Data.SqlClient;

@@ -6,9 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Web;
 using Microsoft.Win32;
-using Soft_Skin;
 using System.Management;
-using AgentCS;
 using MemoryAccess;
 
 

@@ -8,7 +8,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Windows.Forms;
-using Soft;
 using System.Drawing.Printing;
 using System.Management;
 
@@ -556,10 +555,10 @@ namespace CopyPP
             string s = sr.ReadToEnd();
             sr.Close();
 
-            // Skips the 11 characters of "\"totalPage\":" and takes the next 16, then cuts at the
-            // first "}". If the key is missing, IndexOf gives -1 and the start lands at offset 10,
+            // Skips the 12 characters of "\"totalPage\":" and takes the next 16, then cuts at the
+            // first "}". If the key is missing, IndexOf gives -1 and the start lands at offset 11,
             // and if there is no "}" in those 16 characters, Substring throws.
-            string c = s.Substring(s.IndexOf("\"totalPage\":") + 11, 16);
+            string c = s.Substring(s.IndexOf("\"totalPage\":") + 12, 16);
             c = c.Substring(0, c.IndexOf("}"));
 
 

@@ -320,7 +320,7 @@ namespace CopyPP
             if (commandBox.Text.Trim().EndsWith(".xls") || commandBox.Text.Trim().EndsWith(".xlsx"))
             {
                 int orderPos = commandBox.Text.ToLower().LastIndexOf("order by");
-                commandBox.Text = commandBox.Text.Substring(0, orderPos + 4) + " i.id desc";
+                commandBox.Text = commandBox.Text.Substring(0, orderPos + 8) + " i.id desc";
             }
             // The crawl runs on its own thread so the form keeps responding while pages load.
             Thread worker = new Thread(new ThreadStart(CrawlPages));
@@ -399,7 +399,7 @@ namespace CopyPP
         {
             int orderPos = commandBox.Text.ToLower().LastIndexOf("order by");
 
-            commandBox.Text = commandBox.Text.Substring(0, orderPos + 4) + " i.id desc";
+            commandBox.Text = commandBox.Text.Substring(0, orderPos + 8) + " i.id desc";
 
             Thread worker = new Thread(new ThreadStart(CrawlPages));
             worker.Start();
@@ -642,7 +642,7 @@ namespace CopyPP
                 while (pos >= 0)
                 {
                     result += text.Substring(0, pos);
-                    text = text.Substring(pos + 2);
+                    text = text.Substring(pos + 6);
                     pos = text.IndexOf("/>");
                     if (pos < 0)
                     {
@@ -654,7 +654,7 @@ namespace CopyPP
                     // int.Parse throws FormatException on non-numeric text, and that exception is
                     // not caught in this method.
                     result += ((char)(int.Parse(text.Substring(0, pos)))).ToString();
-                    text = text.Substring(pos + 1);
+                    text = text.Substring(pos + 2);
                     pos = text.IndexOf("<Image");
                 }
                 return result;
@@ -704,8 +704,8 @@ namespace CopyPP
                 int pos = text.IndexOf("<a ");
                 while (pos >= 0)
                 {
-                    result += text.Substring(0, pos + 5);
-                    text = text.Substring(pos + 6);
+                    result += text.Substring(0, pos + 2);
+                    text = text.Substring(pos + 3);
                     string tagHead = text.Substring(0, text.IndexOf(">"));
                     if (tagHead.IndexOf("taobao.com") >= 0)
                     {

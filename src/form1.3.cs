@@ -243,7 +243,7 @@ namespace CopyPP
                             //抓取相应的数据--宝贝类目
                             string strCatID = "";
                             string strCatName = "";
-                            strCatName = GetpCatID(sourceCode);
+                            strCatName = determineShopCat(sourceCode);
                             Application.DoEvents();
                             //抓取宝贝所属卖家类型
                             string sellerType = "";

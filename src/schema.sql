@@ -1,0 +1,18 @@
+create table copyitem (chk int not null default 0, itemid text, title text, usernick text, groupname text, imgname text, youxuan int default 0);
+create table imports (supplier_iid text, supplier_shopid text, supplier_shopname text, groupname text, rec int default 0, id integer primary key);
+create table youxuan (shopid text, shopnick text, groupname text);
+create table d_product (id integer primary key, source_id text);
+create table 複製項目網址 (項目網址 text, 生成目錄 text, 寶貝ID text, 用戶ID text, 來路 text, 項目ID text, 項目type text);
+create table T_SellerCat (cid int, parent_cid int, type text, name text, sort_order int, is_parent int, status text, isdir int, iscommon text, isremarket text, isconfim text, ensale int, remark text);
+create table T_ItemCat (NumId int, ParentCid int, ParentName text, Level text, ChangedTime text, UpdateCountTime text);
+create table T_Temp_ItemList (item_cat_id text, shop_cat_id text, seller_cids text, upshop_id int, cid text);
+create table t_propslist (issysadd int, is_color int);
+create table tb_shopinit (tb_num_id text, itemiddesc text, checkflag int default 0, shopsku int, shoppic int, lastgetdate text);
+create table tb_shopsku (tb_shopinit_num_id text, tb_num_id text, tb_product_id text, tb_def text, tb_color_id text, tb_sku_id text, tb_sale text, tb_img_src text, tb_prop_id text, tb_size_id text, tb_num text, tb_color text, tb_color_size text, tb_size text, tb_prop text, tb_perperty text);
+create table tb_productpic (tb_num_id text, tb_product_desc text, tb_product_id text, tb_color_id text, tb_color_existance text, tb_productpic_file text);
+create table 新品 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
+create table 精品 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
+create table 甲店 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
+create table 乙店 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
+create table 丙店 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
+create table 弟弟 (文字 text, 描述 text, 序号 int, 图片 text, 类目补 text);
