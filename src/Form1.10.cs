@@ -32,6 +32,16 @@ namespace CopyPP
             InitializeComponent();
             LoadNavigationTree();
             this.FormClosed += new FormClosedEventHandler(OnMainFormClosed);
+            resultGrid.VisibleChanged += new EventHandler(OnResultGridVisibleChanged);
+        }
+
+        // Mono's DataGrid keeps the layout of the column styles it made itself when
+        // LoadSelectedNodeData adds its table style, and then paints columns that the style no
+        // longer has. Toggling the caption lays the grid out again before it is shown.
+        private void OnResultGridVisibleChanged(object sender, EventArgs e)
+        {
+            resultGrid.CaptionVisible = !resultGrid.CaptionVisible;
+            resultGrid.CaptionVisible = !resultGrid.CaptionVisible;
         }
 
         private void OnMainFormClosed(object sender, FormClosedEventArgs e)

@@ -70,7 +70,7 @@ namespace System.Data.OleDb
         {
             Match m = Regex.Match(connectionString, "Data Source=([^;]*)", RegexOptions.IgnoreCase);
             file = m.Groups[1].Value;
-            inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
+            inner = new SqliteConnection("Data Source=" + file + ";Version=3;Journal Mode=WAL;Default Timeout=30");
         }
 
         public ConnectionState State
@@ -86,7 +86,7 @@ namespace System.Data.OleDb
                 {
                     string schema = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(file)), "schema.sql"));
                     inner.Open();
-                    using (SqliteCommand cmd = new SqliteCommand("PRAGMA journal_mode=WAL;" + schema, inner))
+                    using (SqliteCommand cmd = new SqliteCommand(schema, inner))
                     {
                         cmd.ExecuteNonQuery();
                     }

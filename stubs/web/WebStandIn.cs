@@ -36,6 +36,10 @@ namespace WebStandIn
                 try
                 {
                     string[] request = ReadLine(stream).Split(' ');
+                    if (request.Length < 3)
+                    {
+                        return;
+                    }
                     int length = 0;
                     for (string line = ReadLine(stream); line.Length > 0; line = ReadLine(stream))
                     {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -29,6 +30,19 @@ namespace CopyPP.Tests
             get { return Application.StartupPath; }
         }
 
+        public static string SitesDir
+        {
+            get
+            {
+                string root = Dir;
+                while (!Directory.Exists(Path.Combine(root, "stubs", "web", "sites")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+                return Path.Combine(root, "stubs", "web", "sites");
+            }
+        }
+
         public static void StartWeb()
         {
             if (webPort != 0)
@@ -39,12 +53,7 @@ namespace CopyPP.Tests
             probe.Start();
             webPort = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            string root = Dir;
-            while (!Directory.Exists(Path.Combine(root, "stubs", "web", "sites")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-            Thread server = new Thread(() => WebStandIn.Program.Main(new[] { webPort.ToString(), Path.Combine(root, "stubs", "web", "sites") }));
+            Thread server = new Thread(() => WebStandIn.Program.Main(new[] { webPort.ToString(), SitesDir }));
             server.IsBackground = true;
             server.Start();
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", webPort);
@@ -137,14 +146,14 @@ namespace CopyPP.Tests
         {
             List<string> messages = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 200;
+            timer.Interval = 20;
             timer.Tick += (s, e) =>
             {
                 if (onTick != null)
                 {
                     onTick();
                 }
-                foreach (Form open in new List<Form>(Application.OpenForms.Cast()))
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (open is Form1 || open is frmReg || !open.Visible)
                     {
@@ -156,8 +165,18 @@ namespace CopyPP.Tests
                     }
                     else if (open.Text != "Save As")
                     {
+                        // A message box is closed with OK; Mono's exception dialog goes on with
+                        // Continue (closing it would quit the program).
                         messages.Add(Texts(open));
-                        open.Close();
+                        Button go = (Button)All(open).FirstOrDefault(c => c is Button && c.Text == "Continue");
+                        if (go != null)
+                        {
+                            go.PerformClick();
+                        }
+                        else
+                        {
+                            open.Close();
+                        }
                     }
                 }
             };
@@ -165,21 +184,19 @@ namespace CopyPP.Tests
             try
             {
                 action();
+                for (int i = 0; i < 5; i++)
+                {
+                    Application.DoEvents();
+                }
             }
             finally
             {
                 timer.Stop();
                 timer.Dispose();
             }
+            // Mono ends the program (Application.Exit) on an exception in its message loop.
+            Assert.False(Form1.mymain.IsDisposed, "the program was ended");
             return messages;
-        }
-
-        private static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form f in forms)
-            {
-                yield return f;
-            }
         }
 
         private static string Texts(Control c)
