@@ -35,18 +35,22 @@ namespace CopyPP
             resultGrid.VisibleChanged += new EventHandler(OnResultGridVisibleChanged);
         }
 
-        // Mono's DataGrid keeps the layout of the column styles it made itself when
-        // LoadSelectedNodeData adds its table style, and then paints columns that the style no
-        // longer has. Toggling the caption lays the grid out again before it is shown.
-        private void OnResultGridVisibleChanged(object sender, EventArgs e)
-        {
-            resultGrid.CaptionVisible = !resultGrid.CaptionVisible;
-            resultGrid.CaptionVisible = !resultGrid.CaptionVisible;
-        }
-
         private void OnMainFormClosed(object sender, FormClosedEventArgs e)
         {
             ExitApp();
+        }
+
+        // Mono's DataGrid binds the column styles of a table style only when the style is added:
+        // the styles that LoadSelectedNodeData puts in after adding its table style are never
+        // painted, and painting the ones it took out throws. Adding the style again binds them.
+        private void OnResultGridVisibleChanged(object sender, EventArgs e)
+        {
+            if (resultGrid.Visible && resultGrid.TableStyles.Count > 0)
+            {
+                DataGridTableStyle style = resultGrid.TableStyles[0];
+                resultGrid.TableStyles.Remove(style);
+                resultGrid.TableStyles.Add(style);
+            }
         }
 
         private void OnStopClick(object sender, System.EventArgs e)
