@@ -51,7 +51,7 @@ namespace System.Data.OleDb
         }
     }
 
-    public class OleDbConnection : IDisposable
+    public class OleDbConnection
     {
         static OleDbConnection()
         {
@@ -99,11 +99,6 @@ namespace System.Data.OleDb
         public void Close()
         {
             inner.Close();
-        }
-
-        public void Dispose()
-        {
-            inner.Dispose();
         }
     }
 
@@ -241,7 +236,7 @@ namespace System.Data.OleDb
             }
             string s = Convert.ToString(args[0]);
             string t = Convert.ToString(args[1]);
-            return (long)(Convert.ToInt64(args[2]) < 0 ? s.LastIndexOf(t, StringComparison.Ordinal) + 1 : s.IndexOf(t, StringComparison.Ordinal) + 1);
+            return (long)(s.LastIndexOf(t, StringComparison.Ordinal) + 1);
         }
     }
 

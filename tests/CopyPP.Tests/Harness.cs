@@ -99,14 +99,9 @@ namespace CopyPP.Tests
             return Form1.mymain;
         }
 
-        public static void Exec(string sql, params object[] values)
+        public static void Exec(string sql)
         {
-            OleDbCommand cmd = new OleDbCommand(sql);
-            foreach (object v in values)
-            {
-                cmd.Parameters.AddWithValue("?", v);
-            }
-            new DataBase().ExecuteCmdNonQuery(cmd);
+            new DataBase().ExecuteCmdNonQuery(new OleDbCommand(sql));
         }
 
         public static List<string> Rows(string sql)
@@ -238,11 +233,6 @@ namespace CopyPP.Tests
                     yield return grand;
                 }
             }
-        }
-
-        public static void Handler(Form1 form, string name)
-        {
-            typeof(Form1).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
         }
     }
 }
