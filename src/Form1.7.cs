@@ -580,8 +580,8 @@ namespace CopyPP
                 // earlier rows inserted.
                 s = s.Substring(i1 + 13);
                 a1 = s.Substring(0, 32);
-                s = s.Substring(s.IndexOf("\"itemTitle\"") + 7);
-                b1 = s.Substring(0, s.IndexOf("\"itemType\"")).Trim();
+                s = s.Substring(s.IndexOf("\"itemTitle\":\"") + 13);
+                b1 = s.Substring(0, s.IndexOf("\"")).Trim();
 
                 myCmd.CommandText = "insert into copyitem (itemid,usernick,groupname,title,imgname) values(?,?,?,?,?)";
                 // The values go in the column order of the insert, so supplier_iid becomes itemid,

@@ -1,4 +1,5 @@
 extern alias app;
+using System.Linq;
 using System.Windows.Forms;
 using app::CopyPP;
 using Xunit;
@@ -18,15 +19,18 @@ namespace CopyPP.Tests
 
             Answering(() => Click(main, "reloadButton"));
 
-            var rows = Rows("select itemid,usernick,groupname,length(imgname) from copyitem");
-            Assert.Equal(3, rows.Count);
-            Assert.All(rows, r => Assert.Equal("1001|s1|女装|32", r));
+            Assert.Equal(new[] {
+                "1001|s1|女装|夏季碎花连衣裙|0a1b2c3d4e5f60718293a4b5c6d7e8f9",
+                "1001|s1|女装|纯棉条纹衬衫|1a2b3c4d5e6f708192a3b4c5d6e7f809",
+                "1001|s1|女装|雪纺半身裙|2a3b4c5d6e7f8091a2b3c4d5e6f7081a" },
+                Rows("select itemid,usernick,groupname,title,imgname from copyitem order by imgname"));
             Assert.Contains("page:2  j:1", Log(main));
             TreeView tree = Get<TreeView>(main, "categoryTree");
             Assert.Single(tree.Nodes);
             Assert.Equal("女装", tree.Nodes[0].Text);
-            Assert.Equal(3, tree.Nodes[0].Nodes[0].Nodes.Count);
-            Assert.Contains("雪纺半身裙", tree.Nodes[0].Nodes[0].Nodes[2].Text);
+            Assert.Equal("s1", tree.Nodes[0].Nodes[0].Text);
+            Assert.Equal(new[] { "夏季碎花连衣裙", "纯棉条纹衬衫", "雪纺半身裙" },
+                tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
 
         [Fact]
