@@ -119,7 +119,7 @@ namespace CopyPP
                         {
                             try
                             {
-                                p_id = s_url.Substring(s_url.IndexOf(".id=") + 3);
+                                p_id = s_url.Substring(s_url.IndexOf(".id=") + 4);
                                 if (p_id.IndexOf("&") > 0)
                                 {
                                     p_id = p_id.Substring(0, p_id.IndexOf("&"));
@@ -432,7 +432,7 @@ namespace CopyPP
                             v_s_path = v_s_path.Substring(0, v_s_path.LastIndexOf("/"));//得到实际路径
 
                             s_temp = fileSavePath.Substring(fileSavePath.LastIndexOf("\\") + 1);
-                            s_temp = s_temp.Substring(0, s_temp.IndexOf(".txt"));
+                            s_temp = s_temp.Substring(0, s_temp.ToLower().IndexOf(".txt"));
                             string local_save_path = local_path + "\\" + s_temp;//根据文件名，生成保存图片的地址
                             if (!Directory.Exists(local_save_path))
                             {
@@ -870,11 +870,11 @@ namespace CopyPP
 
                             //保存内容;
                             ds = "";
-                            ds += ProcessMemoryHelper.DecryptPayloadString(26346) + url.Replace("<[NoUse][0][", "") + ","
+                            ds += CsvField(ProcessMemoryHelper.DecryptPayloadString(26346) + url.Replace("<[NoUse][0][", "")) + ","
                                          + shop_cat + ","
                                          + auctionScrollPic + ","
-                                         + getTBKeyword + ","
-                                         + subKeyword + ","
+                                         + CsvField(getTBKeyword) + ","
+                                         + CsvField(subKeyword) + ","
                                          + tcdt + ","
                                          + PadDecimals(price) + ","
                                          + PadDecimals(lblVol) + ","
@@ -884,16 +884,16 @@ namespace CopyPP
                                          + PadDecimals(endsD) + ","
                                          + PadDecimals(endsW) + ","
                                          + fixedColumn5 + "," + optionalColumn + ","
-                                         + ems_str + "," + DescCode + ","
-                                         + FKD_URL + "," + MainPropDesc + "," + emptyColumn1 + "," + emptyColumn2 + ","
+                                         + ems_str + "," + CsvField(DescCode) + ","
+                                         + FKD_URL + "," + CsvField(MainPropDesc) + "," + emptyColumn1 + "," + emptyColumn2 + ","
                                          + fixedColumn1 + "," + fixedColumn2 + "," + listTime + "," + fixedColumn3 + ","
-                                         + emptyColumn3 + "," + fixedColumn4 + "," + PropDesc_uuid + ExtraPicURL + AllProp_SubCat + ",";
-                            ds += emptyColumn5 + "," + ConsPropDesc + "," + lblGlobalUserData + "," +
-                                SellProperties.Replace(ProcessMemoryHelper.DecryptPayloadString(26668), ProcessMemoryHelper.DecryptPayloadString(26674)) + "," +
+                                         + emptyColumn3 + "," + fixedColumn4 + "," + CsvField(PropDesc_uuid + ExtraPicURL + AllProp_SubCat) + ",";
+                            ds += emptyColumn5 + "," + CsvField(ConsPropDesc) + "," + CsvField(lblGlobalUserData) + "," +
+                                CsvField(SellProperties.Replace(ProcessMemoryHelper.DecryptPayloadString(26668), ProcessMemoryHelper.DecryptPayloadString(26674))) + "," +
                                 emptyColumn4.Replace(ProcessMemoryHelper.DecryptPayloadString(26692), ProcessMemoryHelper.DecryptPayloadString(26698)) + "," +
-                                lblSellProp2.Replace(ProcessMemoryHelper.DecryptPayloadString(26716), ProcessMemoryHelper.DecryptPayloadString(26722)) + "," +
+                                CsvField(lblSellProp2.Replace(ProcessMemoryHelper.DecryptPayloadString(26716), ProcessMemoryHelper.DecryptPayloadString(26722))) + "," +
                                 emptyColumn6.Replace(ProcessMemoryHelper.DecryptPayloadString(26744), ProcessMemoryHelper.DecryptPayloadString(26750)) + "," +
-                                lastError;
+                                CsvField(lastError);
                             sw.WriteLine(ds);
                             g++;
                             if (p_id.Length > 0)
@@ -941,8 +941,16 @@ namespace CopyPP
 
         }
 
-
-
-
+        /// <summary>
+        /// 含逗号、引号或换行的字段加上双引号，字段里的双引号写成两个
+        /// </summary>
+        private static string CsvField(string value)
+        {
+            if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
+        }
     }
 }

@@ -118,9 +118,9 @@ namespace CopyPP
 
                 int i = str.IndexOf("<div ");
                 javastepnum = 1;
-                // The loop only continues while a further "<div " is found after position 0. Each
-                // pass cuts str down to the text after the opening tag.
-                while (i > 0)
+                // The loop continues while a further "<div " is found. Each pass cuts str down to
+                // the text after the opening tag.
+                while (i >= 0)
                 {
                     str = str.Substring(i);
                     javastepnum = 2;
@@ -143,9 +143,8 @@ namespace CopyPP
                     javastepnum = 8;
                     if (flag.Equals("精品") && s1.IndexOf("淘宝") >= 0)
                     {
-                        // Skipped blocks move i to the closing tag. The next pass then cuts past
-                        // it, so the same block is not read twice.
-                        i = str.IndexOf("</div>");
+                        // Skipped blocks move i to the next opening tag, as stored ones do.
+                        i = str.IndexOf("<div ");
                         continue;
                     }
 
@@ -155,7 +154,7 @@ namespace CopyPP
                         (s1.Equals("描述") || s1.Equals("用户自定义评论") || (!cookiesCheckBox.Checked && (s1.Equals("购买提示") || s1.Equals(ProcessMemoryHelper.DecryptPayloadString(31950)))) || (s1.Equals("正品保证")) || (s1.Equals("颜色分类"))))
                     {
                         javastepnum = 10;
-                        i = str.IndexOf("</div>");
+                        i = str.IndexOf("<div ");
                         continue;
                     }
 
@@ -164,12 +163,12 @@ namespace CopyPP
                     if (flag.Equals("精品") && s1.IndexOf("淘宝-商品名称") >= 0)
                     {
                         javastepnum = 11;
-                        i = str.IndexOf("</div>");
+                        i = str.IndexOf("<div ");
                     }
                     else if (s1.IndexOf("商品性质") >= 0)
                     {
                         javastepnum = 12;
-                        i = str.IndexOf("</div>");
+                        i = str.IndexOf("<div ");
                     }
                     else
                     {
@@ -531,7 +530,7 @@ namespace CopyPP
                 {
                     if (arrRY[k][2].Equals("ok") && arrRY[k][1].IndexOf(" | ") > 0)
                     {
-                        string[] catestr = System.Text.RegularExpressions.Regex.Split(arrRY[k][1], " | ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                        string[] catestr = System.Text.RegularExpressions.Regex.Split(arrRY[k][1], " \\| ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                         foreach (string catename in catestr)
                         {
                             cmdd.CommandText = ProcessMemoryHelper.DecryptPayloadString(34744) + flag + ProcessMemoryHelper.DecryptPayloadString(34840) + SqlText(catename.Trim()) + ProcessMemoryHelper.DecryptPayloadString(34884);
@@ -819,24 +818,27 @@ namespace CopyPP
             strs[2] = strs[2].TrimEnd(',');
             strs[1] = strs[1].TrimEnd(';');
             strs[2] = strs[2].TrimEnd(';');
-            // If a 新品 item has no section markers at all, the text from its last "&1" is moved to
-            // the front of strs[1].
+            // If a 新品 item has no section markers at all, the text from its last "&1", if any, is
+            // moved to the front of strs[1].
             if (flag.Equals("新品")&&strs[2].Equals("&0"))
             {
                 strs[2] = "&0&1";
                 string sbs;
-                sbs = strs[1].Substring(strs[1].LastIndexOf("&1"));
-                strs[1] = sbs + strs[1].Substring(0, strs[1].LastIndexOf("&g")).TrimStart(',');
+                if (strs[1].LastIndexOf("&1") >= 0)
+                {
+                    sbs = strs[1].Substring(strs[1].LastIndexOf("&1"));
+                    strs[1] = sbs + strs[1].Substring(0, strs[1].LastIndexOf("&g")).TrimStart(',');
+                }
             }
             // Any "&1" section marker in strs[2] also requires the "&j" header in strs[0].
             if (strs[2].IndexOf("&1") >= 0 && strs[0].IndexOf("&j") < 0)
             {
                 strs[0] ="&j" + strs[0];
             }
-            if (strs[2].StartsWith("&0") && strs[2].EndsWith("&1"))
+            if (strs[2].StartsWith("&0") && strs[2].EndsWith("&1") && strs[2].Length >= 6)
             {
                 // This drops the last six characters of a marker list that begins "&0" and ends
-                // "&1".
+                // "&1"; the bare "&0&1" set above is kept.
                 strs[2] = strs[2].Substring(0,strs[2].Length-6);
             }
             if (strs[2].EndsWith("&2") &&strs[2].IndexOf("&3")>0)

@@ -152,18 +152,17 @@ namespace CopyPP
                             // gives 0, and 600000 bytes gives 585.
                             long dallsize = dfinfo.Length / 1024;
 
-                            // File.Copy will not overwrite the zero-KB file already at this path,
-                            // so the copy fails silently here and the small file is kept.
+                            // The placeholder overwrites the small file already at this path.
                             if (dallsize == 0)
                             {
                                 try
                                 {
                                    if (filepath.ToLower().IndexOf(".gif") >= 0)
                                     {
-                                        System.IO.File.Copy(Application.StartupPath + "\\nodata.gif", filepath);
+                                        System.IO.File.Copy(Application.StartupPath + "\\nodata.gif", filepath, true);
                                         return filepath;
                                     }
-                                    System.IO.File.Copy(Application.StartupPath + "\\nodata.jpg", filepath);
+                                    System.IO.File.Copy(Application.StartupPath + "\\nodata.jpg", filepath, true);
 
 
                                 }
@@ -263,10 +262,10 @@ namespace CopyPP
                             {
                                 if (filepath.ToLower().IndexOf(".gif") >= 0)
                                 {
-                                    System.IO.File.Copy(Application.StartupPath + "\\nodata.gif", filepath);
+                                    System.IO.File.Copy(Application.StartupPath + "\\nodata.gif", filepath, true);
                                     return filepath;
                                 }
-                                System.IO.File.Copy(Application.StartupPath + "\\nodata.jpg", filepath);
+                                System.IO.File.Copy(Application.StartupPath + "\\nodata.jpg", filepath, true);
 
 
                             }
@@ -433,9 +432,8 @@ namespace CopyPP
                         req.Referer = _refer;
                         HttpWebResponse result = (HttpWebResponse)req.GetResponse();
                         // Only responses whose content type does not contain the checked text are
-                        // decoded and redrawn. Other responses rename the path and go round the
-                        // loop again without using up reTime, so a server that keeps sending that
-                        // type keeps this loop running.
+                        // decoded and redrawn. Other responses rename the path, use up one reTime
+                        // and go round the loop again.
                         if (result.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38294)) < 0)
                         {
                             Image photo = new Bitmap(result.GetResponseStream());
@@ -468,6 +466,7 @@ namespace CopyPP
                         }
                         result.Close();
                         filepath = filepath.Replace(ProcessMemoryHelper.DecryptPayloadString(38304), ProcessMemoryHelper.DecryptPayloadString(38316));
+                        reTime--;
                         continue;
                     }
 
@@ -482,12 +481,13 @@ namespace CopyPP
                     imgReq.Timeout = 30000; //设置30s超时
                     imgReq.Referer = _refer;
                     HttpWebResponse imgResult = (HttpWebResponse)imgReq.GetResponse();
-                    // On a repeat pass, a response of the checked content type is skipped and the
-                    // path is renamed before trying again.
+                    // On a repeat pass, a response of the checked content type is skipped, uses up
+                    // one reTime and the path is renamed before trying again.
                     if (downtrunk == 3 && imgResult.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38352)) >= 0)
                     {
                         imgResult.Close();
                         filepath = filepath.Replace(ProcessMemoryHelper.DecryptPayloadString(38362), ProcessMemoryHelper.DecryptPayloadString(38374));
+                        reTime--;
                         continue;
                     }
 
@@ -553,10 +553,9 @@ namespace CopyPP
             // The checks use > 0, so a marker at position 0 is ignored.
             if (n > 0)
             {
-                // The skip lengths are counted past each marker. Substring(n+14, 50) throws if
-                // fewer than 50 characters follow, and the IndexOf that finds the end returns -1
-                // when the end marker is not within that window, which also makes Substring throw.
-                resultString = url_product.Substring(n + 14, 50);
+                // The skip lengths are counted past each marker. A value at the end of the text
+                // has no "&" after it, so one is appended to end the cut there.
+                resultString = url_product.Substring(n + 14) + "&";
                 return resultString.Substring(0, resultString.IndexOf("&"));
             }
 
@@ -564,7 +563,7 @@ namespace CopyPP
 
             if (n > 0)
             {
-                resultString = url_product.Substring(n + 16, 50);
+                resultString = url_product.Substring(n + 13);
                 return resultString.Substring(0, resultString.IndexOf("\""));
             }
 
@@ -572,7 +571,7 @@ namespace CopyPP
             if (n > 0)
             {
 
-                resultString = url_product.Substring(n + 14, 50);
+                resultString = url_product.Substring(n + 10);
                 return resultString.Substring(0, resultString.IndexOf("' version="));
 
 
@@ -906,9 +905,8 @@ namespace CopyPP
 
                 }
             }
-            // A price containing ";" is cut at the first "<". This throws if there is no "<" in
-            // it.
-            if (nowprice.IndexOf(";") > 0)
+            // A price containing ";" is cut at the first "<", when there is one.
+            if (nowprice.IndexOf(";") > 0 && nowprice.IndexOf("<") >= 0)
             {
                 nowprice = nowprice.Substring(0, nowprice.IndexOf("<")).Trim();
             }

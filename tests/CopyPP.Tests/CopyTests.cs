@@ -54,7 +54,7 @@ namespace CopyPP.Tests
             Assert.StartsWith("宝贝名称,宝贝页面地址", lines[0]);
             Assert.StartsWith("{payload 26346}夏季碎花连衣裙,50010850,", lines[1]);
             Assert.Contains(",276:80,", lines[1]);
-            Assert.Contains("<a href=\"\">进店看看</a>", lines[1]);
+            Assert.Contains("<a href=\"\"\"\">进店看看</a>", lines[1]);
             Assert.Contains(".jpg;1;", lines[1]);
             Assert.Contains(".jpg;2;", lines[1]);
             Assert.Contains(".jpg;红色0;", lines[1]);
@@ -66,6 +66,33 @@ namespace CopyPP.Tests
             Assert.Equal(5, images.Length);
             byte[] propertyImage = File.ReadAllBytes(Path.Combine(Harness.SitesDir, "img.example", "prop", "red.jpg"));
             Assert.Single(images, f => File.ReadAllBytes(f).SequenceEqual(propertyImage));
+        }
+
+        [Fact]
+        public void CopyOfANewItemQuotesItsFieldsAndMatchesTheNewItemTemplate()
+        {
+            Form1 main = NewCopy("http://auction1.taobao.com/item/1004.htm", "enableSellCheck");
+            string savePath = NewSavePath();
+
+            Answering(() => Click(main, "copyButton"), savePath);
+
+            string[] lines = Lines(savePath);
+            Assert.Equal(2, lines.Length);
+            Assert.StartsWith("\"{payload 26346}新款,春装\",新品,", lines[1]);
+            Assert.Contains(".jpg;蓝色0;", lines[1]);
+            byte[] tiny = File.ReadAllBytes(Path.Combine(Harness.SitesDir, "img.example", "prop", "tiny.jpg"));
+            string[] images = Directory.GetFiles(Path.GetDirectoryName(savePath), "*.jpg", SearchOption.AllDirectories);
+            Assert.DoesNotContain(images, f => File.ReadAllBytes(f).SequenceEqual(tiny));
+
+            // With a template line for 材质 every block is matched, and the one after the skipped
+            // 描述 block is read once, by its own name.
+            Exec("insert into 新品 (文字,描述,序号,图片) values ('材质','',1,'cz.jpg')");
+            int logged = Log(main).Length;
+            savePath = NewSavePath();
+            Answering(() => Click(main, "copyButton"), savePath);
+
+            Assert.Contains("cz.jpg", File.ReadAllText(savePath, Encoding.Unicode));
+            Assert.DoesNotContain("errorth:", Log(main).Substring(logged));
         }
 
         [Fact]
