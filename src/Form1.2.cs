@@ -76,9 +76,9 @@ namespace CopyPP
         {
             int step = 9000;
             string result;
+            string output = "";
             try
             {
-                string output = "";
                 string link = "";
                 for (int pos = content.IndexOf(ProcessMemoryHelper.DecryptPayloadString(14744)); pos >= 0; content = content.Substring(link.Length), pos = content.IndexOf(ProcessMemoryHelper.DecryptPayloadString(15172)))
                 {
@@ -181,7 +181,7 @@ namespace CopyPP
             catch (System.Exception e)
             {
                 AppendLog(step.ToString() + ProcessMemoryHelper.DecryptPayloadString(15190) + e.Message, 1);
-                result = content;
+                result = output + content;
             }
             return result;
         }

@@ -88,8 +88,9 @@ namespace CopyPP
 
             string shopid = "";
             // Tree depth gives the scope. A root node is a group (0), a child is a shop (1), and a
-            // grandchild is a single item (2). A deeper node is still treated as level 2 using its
-            // parent and grandparent.
+            // grandchild is a single item (2), whose text is the item's title: its itemid is looked
+            // up by that title. A deeper node is still treated as level 2 using its parent and
+            // grandparent.
             if (categoryTree.SelectedNode.Parent == null)
             {
                 groupType = 0;
@@ -106,7 +107,17 @@ namespace CopyPP
                 groupType = 2;
                 groupName = this.categoryTree.SelectedNode.Parent.Parent.Text;
                 shopName = this.categoryTree.SelectedNode.Parent.Text;
-                shopid = this.categoryTree.SelectedNode.Text;
+                DataBase dbItem = new DataBase();
+                OleDbCommand itemCmd = new OleDbCommand("select itemid from copyitem where groupname=? and usernick=? and title=?");
+                SetParameters(itemCmd, groupName, shopName, this.categoryTree.SelectedNode.Text);
+                dbItem.Open();
+                OleDbDataReader itemReader = dbItem.ExecuteCmd4Reader(itemCmd);
+                if (itemReader.Read())
+                {
+                    shopid = itemReader.GetString(0);
+                }
+                itemReader.Close();
+                dbItem.Close();
             }
             #endregion
 
@@ -323,10 +334,7 @@ namespace CopyPP
                                 // ((title not like ?) or (title not like ?)) and (title not like
                                 // ?).
                                 ss1 = ss1 + (ss1.Length > 0 ? " or " : "") + "title not like ?";
-                                // Square brackets make each character of the word a separate
-                                // alternative in an Access LIKE class. "%[ab]%" means "contains a
-                                // or b", not "contains ab".
-                                queryParams.Add("%[" + strTag + "]%");
+                                queryParams.Add("%" + strTag + "%");
                             }
                         }
                         if (ss1.Length > 0)

@@ -57,7 +57,7 @@ namespace CopyPP {
                         sp = 1;
                         tid = cs.LastIndexOf("db.s.taobao.com");
                         if ((tid < 1)) {
-                            tid = cs.LastIndexOf("htp://d.s.taobao.com");
+                            tid = cs.LastIndexOf("http://d.s.taobao.com");
                         }
                         sp = 2;
                         sc = "";
@@ -168,7 +168,7 @@ namespace CopyPP {
                             cr.Close();
                             wqh.Close();
                             wmc.Parameters.Clear();
-                            wmc.CommandText = "insert into 複製項目網址(項目網址,生成目錄,寶貝ID,用戶ID,來路,項目ID,項目type) values(?,?,?,?,?)";
+                            wmc.CommandText = "insert into 複製項目網址(生成目錄,來路,用戶ID,項目ID,項目網址) values(?,?,?,?,?)";
                             wmc.Parameters.AddWithValue("@makepath", listmakepath);
                             wmc.Parameters.AddWithValue("@referer", referurl);
                             wmc.Parameters.AddWithValue("@ssid", ssid);
@@ -176,6 +176,7 @@ namespace CopyPP {
                             wmc.Parameters.AddWithValue("@url", sql);
                             try {
                                 wqh.ExecuteCmdNonQuery(wmc);
+                                wc = (wc + 1);
                             }
                             catch (System.Exception ce) {
                                 if ((ce.Message.IndexOf("索引或主索引") > 0)) {
@@ -186,7 +187,6 @@ namespace CopyPP {
                                     this.AppendLog(ce.Message, 1);
                                 }
                             }
-                            wc = (wc + 1);
                         }
                         tid = cs.IndexOf("<li class=\"attributes-list-item\">");
                         if ((tid < 0)) {

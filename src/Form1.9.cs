@@ -24,8 +24,9 @@ namespace CopyPP
         {
             DataBase db = new DataBase();
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
-            // checkflag 0 marks pending rows. Every exit path below writes 1 or 2, so a finished
-            // row is not selected again on a later run.
+            // checkflag 0 marks pending rows. Every exit path below but the one for an item without
+            // colours and sizes writes 1 or 2, so a finished row is not selected again on a later
+            // run.
             cmd.CommandText = "select tb_num_id,itemiddesc from tb_shopinit where checkflag=0";
             db.Open();
             // This reader stays open for the whole run. Each write therefore goes through a
@@ -37,9 +38,8 @@ namespace CopyPP
             while (rdr.Read())
             {
                 bool skipPause = false;
-                // The inner loop exists so that "continue" can fetch the same row again and
-                // "break" can move to the next one. The trailing break makes one pass the normal
-                // case.
+                // The inner loop exists so that "break" can move to the next row from any stage.
+                // The trailing break makes one pass the normal case.
                 while (true)
                 {
                     string strTbProducts = "";
@@ -73,16 +73,15 @@ namespace CopyPP
                             R.Close();
                             ws.Close();
                         }
-                        // IndexOf > 0 treats a match at position 0 as absent. "continue"
-                        // re-requests the same row after a one-second pause, because the reader
-                        // has not advanced.
+                        // IndexOf > 0 treats a match at position 0 as absent. An item without
+                        // colours and sizes is logged and the run moves on to the next row.
                         if (strTbProducts.IndexOf("Y.BuyData.totalCount = 0") > 0)
                         {
                             Application.DoEvents();
                             AppendLog("[" + tb_num_id + "]" + itemiddesc + "宝贝没有颜色尺寸", 1);
                             Thread.Sleep(1000);
                             Application.DoEvents();
-                            continue;
+                            break;
                         }
                         // A page holding both of these markers is marked checkflag=1 with no SKU
                         // or picture rows, and the half-second pause is skipped.
@@ -194,10 +193,8 @@ namespace CopyPP
                             catch (Exception Ex)
                             {
                             }
-                            // Search for the next image starts from the "</li>" that closed this
-                            // block. A result of 0 would end the loop, which is harmless because
-                            // that position is the "</li>" itself.
-                            iPIdBegin = strImgs.IndexOf("</li>");
+                            // The next block starts at the next "<img data-src"; none ends the loop.
+                            iPIdBegin = strImgs.IndexOf("<img data-src");
                         }
 
                         ErrorCode++;
@@ -391,14 +388,14 @@ namespace CopyPP
                         R.Close();
                         ws.Close();
                         // Same rule as the other import: a match at 0 counts as absent, and the
-                        // same row is fetched again after one second.
+                        // run moves on to the next row.
                         if (strTbProducts.IndexOf("Y.BuyData.totalCount = 0") > 0)
                         {
                             Application.DoEvents();
                             AppendLog("[" + tb_num_id + "]" + itemiddesc + "宝贝没有颜色尺寸", 1);
                             Thread.Sleep(1000);
                             Application.DoEvents();
-                            continue;
+                            break;
                         }
                         if (strTbProducts.IndexOf("<div class=\"grid-s1n\">") > 0 && strTbProducts.IndexOf("class=\"big-n\"") > 0)
                         {
@@ -481,7 +478,7 @@ namespace CopyPP
                             // The log records each stored size, even when the insert was dropped.
                             AppendLog("抓取[" + tb_num_id + "]" + itemiddesc + "宝贝SKU尺寸:" + strSize, 1);
                             Application.DoEvents();
-                            iPIdBegin = strImgs.IndexOf("</li>");
+                            iPIdBegin = strImgs.IndexOf("<img data-src");
                         }
                         ErrorCode++;
                         iIndex = strTbProducts.IndexOf("<div class=\"pic-list tm-clear\">");

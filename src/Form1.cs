@@ -273,6 +273,12 @@ namespace CopyPP
             oraCmd.Parameters.Add("@parent_cid", OleDbType.BigInt).Value = rootId;
             // One parameter is bound once and reused by all four deletes, since each statement has
             // exactly one '?'. Row 0 and categories still referenced by seller_cids are kept.
+            // Runs first so that it reaches one level further down: children of the selected root's
+            // children. It must run while those direct children still exist, because the IN
+            // subquery finds them through parent_cid.
+            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid IN(select cid from T_SellerCat where cid<>0 and parent_cid=?) and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
+            bd.ExecuteCmdNonQuery(oraCmd);
+
             oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select seller_cids from t_temp_itemlist)";
             bd.ExecuteCmdNonQuery(oraCmd);
 
@@ -285,11 +291,6 @@ namespace CopyPP
             oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
             bd.ExecuteCmdNonQuery(oraCmd);
 
-            // Runs last so that it reaches one level further down: children of the selected root's
-            // children. It must run while those direct children still exist, because the IN
-            // subquery finds them through parent_cid.
-            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid IN(select cid from T_SellerCat where cid<>0 and parent_cid=?) and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
-            bd.ExecuteCmdNonQuery(oraCmd);
             resultGrid.DataSource = null;
             // Reloads the tree from the table so that it drops the deleted categories.
             LoadNavigationTree();
@@ -665,9 +666,9 @@ namespace CopyPP
 
         private string ApplyTextReplacements(string text)
         {
-            // "&amp;" is replaced first, so an encoded entity decodes twice: "&amp;lt;" becomes
-            // "&lt;" and then "<".
-            return text.Replace("&amp;", "&").Replace("&lt;", "<").Replace("&lsquo;", "‘").Replace("&rsquo;", "’").Replace("&sbquo;", "‚").Replace("&ldquo;", "“").Replace("&rdquo;", "”").Replace("&bdquo;", "„").Replace("&quot;", "\"").Replace("&nbsp;", " ").Replace("&gt;", ">").Replace("&trade;", "™").Replace("&raquo;", "»").Replace("&laquo;", "«").Replace(ProcessMemoryHelper.DecryptPayloadString(14220), ProcessMemoryHelper.DecryptPayloadString(14234)).Replace(ProcessMemoryHelper.DecryptPayloadString(14240), ProcessMemoryHelper.DecryptPayloadString(14260));
+            // "&amp;" is replaced last, so an encoded entity decodes once: "&amp;lt;" becomes
+            // "&lt;".
+            return text.Replace("&lt;", "<").Replace("&lsquo;", "‘").Replace("&rsquo;", "’").Replace("&sbquo;", "‚").Replace("&ldquo;", "“").Replace("&rdquo;", "”").Replace("&bdquo;", "„").Replace("&quot;", "\"").Replace("&nbsp;", " ").Replace("&gt;", ">").Replace("&trade;", "™").Replace("&raquo;", "»").Replace("&laquo;", "«").Replace(ProcessMemoryHelper.DecryptPayloadString(14220), ProcessMemoryHelper.DecryptPayloadString(14234)).Replace(ProcessMemoryHelper.DecryptPayloadString(14240), ProcessMemoryHelper.DecryptPayloadString(14260)).Replace("&amp;", "&");
         }
 
         private string StripTagBlocks(string text)
@@ -696,9 +697,9 @@ namespace CopyPP
 
         private string RemoveElementBodies(string text)
         {
+            string result = "";
             try
             {
-                string result = "";
                 // Each "<a " tag loses its attributes and is given an empty href instead. The text
                 // between the tags is kept.
                 int pos = text.IndexOf("<a ");
@@ -724,7 +725,7 @@ namespace CopyPP
             }
             catch (Exception)
             {
-                return text;
+                return result + text;
             }
         }
 

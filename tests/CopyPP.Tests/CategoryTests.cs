@@ -59,6 +59,7 @@ namespace CopyPP.Tests
                 "insert into T_SellerCat (cid,parent_cid,type) values (4,1,'')",
                 "insert into T_SellerCat (cid,parent_cid,type) values (5,1,'')",
                 "insert into T_SellerCat (cid,parent_cid,type) values (6,200,'')",
+                "insert into T_SellerCat (cid,parent_cid,type) values (9,2,'')",
                 "insert into t_temp_itemlist (seller_cids,shop_cat_id) values ('1','c-1')",
                 "insert into t_temp_itemlist (seller_cids,shop_cat_id) values ('7','c-7')",
                 "insert into t_temp_itemlist (seller_cids,shop_cat_id) values ('8','a:8')",

@@ -41,7 +41,7 @@ namespace CopyPP.Tests
 
             Assert.Contains("complete:抓取结束。", log);
             Assert.True(log.IndexOf("loading:1001(小店)") < log.IndexOf("loading:1002(大店)"), log);
-            Assert.Contains(":1002 - s2 - 大店 - 1次2：新增数：", log);
+            Assert.Contains(":1002 - s2 - 大店 - 1次0：新增数：2；宝贝ID重复！！", log);
             Assert.DoesNotContain("loading:1003", log);
         }
 

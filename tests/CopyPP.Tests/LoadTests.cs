@@ -27,17 +27,27 @@ namespace CopyPP.Tests
         public void LoadCrawlsTheNodeImportsAndShowsItsItemsLessFilteredTitles()
         {
             Form1 main = NewLoad(0);
-            Get<TextBox>(main, "filterTextBox").Text = "衬";
+            Get<TextBox>(main, "filterTextBox").Text = "衬衫,花布";
 
             Answering(() => Click(main, "loadButton"));
 
             Assert.Equal(new[] { "1" }, Rows("select rec from imports"));
-            Assert.Contains(":1001 - s1 - 小店 - 1次2：新增数：", Log(main));
-            Assert.Contains("5 values for 7 columns", Log(main));
+            Assert.Contains(":1001 - s1 - 小店 - 1次1：新增数：1；宝贝ID重复！！", Log(main));
+            Assert.Equal(new[] { "1001|s1|小店|属性|<div class=\"tb-detail-hd" }, Rows("select 生成目錄,來路,用戶ID,項目ID,項目網址 from 複製項目網址"));
             DataTable grid = (DataTable)Get<DataGrid>(main, "resultGrid").DataSource;
             Assert.Single(grid.Rows);
             Assert.Equal("夏季碎花连衣裙", grid.Rows[0]["title"]);
             Assert.Same(Get<TabPage>(main, "logTab"), Get<TabControl>(main, "mainTabs").SelectedTab);
+
+            // An item node's text is its title.
+            TreeView tree = Get<TreeView>(main, "categoryTree");
+            Get<TextBox>(main, "filterTextBox").Text = "";
+            tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[1];
+            Answering(() => Click(main, "loadButton"));
+
+            grid = (DataTable)Get<DataGrid>(main, "resultGrid").DataSource;
+            Assert.Single(grid.Rows);
+            Assert.Equal("纯棉条纹衬衫", grid.Rows[0]["title"]);
         }
 
         [Fact]
@@ -50,7 +60,7 @@ namespace CopyPP.Tests
             Assert.Empty(Rows("select * from copyitem"));
             Assert.Equal(new[] { "1" }, Rows("select rec from imports"));
             Assert.Contains("正在删除并重新加载所有宝贝....", Log(main));
-            Assert.Contains(":1001 - s1 - 小店 - 1次2：新增数：", Log(main));
+            Assert.Contains(":1001 - s1 - 小店 - 1次1：新增数：1；宝贝ID重复！！", Log(main));
             Assert.Empty(((DataTable)Get<DataGrid>(main, "resultGrid").DataSource).Rows);
         }
     }
