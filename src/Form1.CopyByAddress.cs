@@ -21,7 +21,7 @@ namespace CopyPP
         private void DownloadPages()
         {
             int g = 0;
-            string g_AllURL = descriptionTextBox.Text.Trim();
+            string g_AllURL = addressTextBox.Text.Trim();
             int it = 0;
             StopRequested = false;
             if (!IsRegistered())
@@ -31,10 +31,10 @@ namespace CopyPP
 
         
             Regex reg = new Regex("[0-9]+");
-            if (!reg.IsMatch(outputPathTextBox.Text.Trim()))
+            if (!reg.IsMatch(multiplierTextBox.Text.Trim()))
             {
                 MessageBox.Show(this, "加价百分比有误，请输入数字！");
-                outputPathTextBox.Focus();
+                multiplierTextBox.Focus();
                 return;
             }
 
@@ -62,7 +62,7 @@ namespace CopyPP
                 return;
             }
 
-            mainTabs.SelectedTab = ResultsTab;
+            mainTabs.SelectedTab = logTab;
 
             SaveFileDialog sfd = new SaveFileDialog();
             sfd.Filter = "TXT文件(*.TXT)|*.txt";
@@ -115,7 +115,7 @@ namespace CopyPP
                         string url = mm[iUrl].Trim();
                         string s_url = mm[iUrl];
                         string p_id = "";
-                        if (enableCacheCheck.Checked)
+                        if (skipCopiedCheck.Checked)
                         {
                             try
                             {
@@ -223,12 +223,12 @@ namespace CopyPP
                             float multi_value = 1.0f;
                             try
                             {
-                                add_value = (int)depthInput.Value;
+                                add_value = (int)priceAddInput.Value;
                             }
                             catch (Exception) { add_value = 0; }
                             try
                             {
-                                multi_value = float.Parse(outputPathTextBox.Text.Trim());
+                                multi_value = float.Parse(multiplierTextBox.Text.Trim());
                             }
                             catch (Exception) { multi_value = 1.0f; }
                             if (add_value != 0 || multi_value != 1.0f)
@@ -407,11 +407,11 @@ namespace CopyPP
                             }
 
                             DescCode = DescCode.Replace("  ", "").Replace("charset=gbk", "").Replace("GBK", "").Replace("gb2312", "");
-                            if (cssCheckBox.Checked)
+                            if (removeImageAddressesCheck.Checked)
                             {
                                 DescCode = StripTagBlocks(DescCode);
                             }
-                            else if (enableMarkerCheck.Checked)
+                            else if (removeLinksCheck.Checked)
                             {
                                 DescCode = RemoveElementBodies(DescCode);
                             }
@@ -443,7 +443,7 @@ namespace CopyPP
                             string FKD_URL_IMGKEY = GetMD5(v_s_path, "").ToLower();
                             string local_Mizi = local_save_path + "\\" + FKD_URL_IMGKEY + ".jpg";
                             string FKD_URL = FKD_URL_IMGKEY + ".jpg";
-                            if (!enableSummaryCheck.Checked)
+                            if (!relativeImagePathCheck.Checked)
                             {
                                 FKD_URL = local_Mizi;
                             }
@@ -465,7 +465,7 @@ namespace CopyPP
                             v_pos = htmlCode.IndexOf("prvImgUrlArray");
                             it = 200005;
                             System.Windows.Forms.Application.DoEvents();
-                            if (v_pos > 0 && enableBackupCheck.Checked)
+                            if (v_pos > 0 && extraPicturesCheck.Checked)
                             {
                                 s_temp = htmlCode.Substring(v_pos);//得到最后一部分
                                 s_temp = s_temp.Substring(0, s_temp.IndexOf("</script>"));
@@ -502,7 +502,7 @@ namespace CopyPP
                             System.Windows.Forms.Application.DoEvents();
                             //EMS快递属性
                             string ems_str = "0";
-                            if (logCheckBox.Checked)
+                            if (emsCheck.Checked)
                             {
                                 ems_str = "1";
                             }
@@ -645,7 +645,7 @@ namespace CopyPP
                             v_pos = htmlCode.IndexOf("规格 /属");
                             try
                             {
-                                if (v_pos > 0 && !cookiesCheckBox.Checked && bCatNoSellProp(shop_cat) == false)
+                                if (v_pos > 0 && !noSellPropsCheck.Checked && bCatNoSellProp(shop_cat) == false)
                                 {
                                     MainPropDesc = StripSections(MainPropDesc, "<[NoUse][0][" + "规格属性");
                                     MainPropDesc = StripSections(MainPropDesc, "<[NoUse][0][" + "销售属性");
@@ -720,7 +720,7 @@ namespace CopyPP
                                             {
                                                 string k2 = htmlCode.Substring(k1);
                                                 k2 = k2.Substring(0, k2.IndexOf("</select>"));
-                                                if (enableSellCheck.Checked && i_CC < MaxParts)
+                                                if (propertyImagesCheck.Checked && i_CC < MaxParts)
                                                 {
                                                     k1 = k2.IndexOf("<" + "option>");
                                                     if (k1 > 0)

@@ -130,7 +130,7 @@ namespace CopyPP
         private void CrawlUrl()
         {
             StopRequested = false;
-            mainTabs.SelectedTab = ResultsTab;
+            mainTabs.SelectedTab = logTab;
             currentStep = "登录";
             Login();
             if (!isLogging)

@@ -10,52 +10,52 @@ namespace CopyPP
         {
             this.components = new System.ComponentModel.Container();
             this.mainTabs = new System.Windows.Forms.TabControl();
+            this.itemsTab = new System.Windows.Forms.TabPage();
             this.logTab = new System.Windows.Forms.TabPage();
-            this.ResultsTab = new System.Windows.Forms.TabPage();
             this.LogBox = new System.Windows.Forms.TextBox();
             this.categoryTree = new System.Windows.Forms.TreeView();
             this.resultGrid = new System.Windows.Forms.DataGrid();
-            this.descriptionTextBox = new System.Windows.Forms.TextBox();
-            this.outputPathTextBox = new System.Windows.Forms.TextBox();
+            this.addressTextBox = new System.Windows.Forms.TextBox();
+            this.multiplierTextBox = new System.Windows.Forms.TextBox();
             this.filterTextBox = new System.Windows.Forms.TextBox();
             this.commandBox = new System.Windows.Forms.TextBox();
-            this.depthInput = new System.Windows.Forms.NumericUpDown();
+            this.priceAddInput = new System.Windows.Forms.NumericUpDown();
             this.pumpTimer = new System.Windows.Forms.Timer(this.components);
             this.alwaysConvertCheck = new System.Windows.Forms.CheckBox();
             this.convertOnMatchCheck = new System.Windows.Forms.CheckBox();
-            this.cacheCheckBox = new System.Windows.Forms.CheckBox();
-            this.cssCheckBox = new System.Windows.Forms.CheckBox();
-            this.enableMarkerCheck = new System.Windows.Forms.CheckBox();
-            this.enableBackupCheck = new System.Windows.Forms.CheckBox();
-            this.enableCacheCheck = new System.Windows.Forms.CheckBox();
-            this.cookiesCheckBox = new System.Windows.Forms.CheckBox();
-            this.enableSummaryCheck = new System.Windows.Forms.CheckBox();
-            this.enableSellCheck = new System.Windows.Forms.CheckBox();
-            this.logCheckBox = new System.Windows.Forms.CheckBox();
+            this.redrawFirstCheck = new System.Windows.Forms.CheckBox();
+            this.removeImageAddressesCheck = new System.Windows.Forms.CheckBox();
+            this.removeLinksCheck = new System.Windows.Forms.CheckBox();
+            this.extraPicturesCheck = new System.Windows.Forms.CheckBox();
+            this.skipCopiedCheck = new System.Windows.Forms.CheckBox();
+            this.noSellPropsCheck = new System.Windows.Forms.CheckBox();
+            this.relativeImagePathCheck = new System.Windows.Forms.CheckBox();
+            this.propertyImagesCheck = new System.Windows.Forms.CheckBox();
+            this.emsCheck = new System.Windows.Forms.CheckBox();
             this.copyButton = new System.Windows.Forms.Button();
             this.exportButton = new System.Windows.Forms.Button();
             this.loadButton = new System.Windows.Forms.Button();
             this.reloadNodeButton = new System.Windows.Forms.Button();
             this.reloadButton = new System.Windows.Forms.Button();
             this.startButton = new System.Windows.Forms.Button();
-            this.startWorkerButton = new System.Windows.Forms.Button();
+            this.reverseStartButton = new System.Windows.Forms.Button();
             this.stopButton = new System.Windows.Forms.Button();
             this.checkAllButton = new System.Windows.Forms.Button();
             this.uncheckAllButton = new System.Windows.Forms.Button();
             this.invertButton = new System.Windows.Forms.Button();
-            this.clearButton = new System.Windows.Forms.Button();
-            this.rebuildButton = new System.Windows.Forms.Button();
-            this.deleteCategoryButton = new System.Windows.Forms.Button();
+            this.clearCategoriesButton = new System.Windows.Forms.Button();
+            this.syncCategoriesButton = new System.Windows.Forms.Button();
+            this.syncShopCategoriesButton = new System.Windows.Forms.Button();
             this.addressLabel = new System.Windows.Forms.Label();
             this.priceAddLabel = new System.Windows.Forms.Label();
             this.multiplierLabel = new System.Windows.Forms.Label();
             this.filterLabel = new System.Windows.Forms.Label();
             this.commandLabel = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.resultGrid)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.depthInput)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.priceAddInput)).BeginInit();
             this.mainTabs.SuspendLayout();
+            this.itemsTab.SuspendLayout();
             this.logTab.SuspendLayout();
-            this.ResultsTab.SuspendLayout();
             this.SuspendLayout();
             //
             // addressLabel
@@ -71,7 +71,7 @@ namespace CopyPP
             this.priceAddLabel.Name = "priceAddLabel";
             this.priceAddLabel.Size = new System.Drawing.Size(100, 20);
             this.priceAddLabel.Text = "价格加数：";
-            this.priceAddLabel.Click += new System.EventHandler(this.OnSpacerOneClick);
+            this.priceAddLabel.Click += new System.EventHandler(this.OnPriceAddLabelClick);
             //
             // multiplierLabel
             //
@@ -79,7 +79,7 @@ namespace CopyPP
             this.multiplierLabel.Name = "multiplierLabel";
             this.multiplierLabel.Size = new System.Drawing.Size(100, 20);
             this.multiplierLabel.Text = "加价百分比：";
-            this.multiplierLabel.Click += new System.EventHandler(this.OnSpacerTwoClick);
+            this.multiplierLabel.Click += new System.EventHandler(this.OnMultiplierLabelClick);
             //
             // filterLabel
             //
@@ -87,7 +87,7 @@ namespace CopyPP
             this.filterLabel.Name = "filterLabel";
             this.filterLabel.Size = new System.Drawing.Size(100, 20);
             this.filterLabel.Text = "排除标题：";
-            this.filterLabel.Click += new System.EventHandler(this.OnSpacerThreeClick);
+            this.filterLabel.Click += new System.EventHandler(this.OnFilterLabelClick);
             //
             // commandLabel
             //
@@ -96,28 +96,28 @@ namespace CopyPP
             this.commandLabel.Size = new System.Drawing.Size(100, 20);
             this.commandLabel.Text = "抓取查询：";
             //
-            // descriptionTextBox
+            // addressTextBox
             //
-            this.descriptionTextBox.Location = new System.Drawing.Point(8, 28);
-            this.descriptionTextBox.Name = "descriptionTextBox";
-            this.descriptionTextBox.Size = new System.Drawing.Size(330, 106);
-            this.descriptionTextBox.Multiline = true;
-            this.descriptionTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.addressTextBox.Location = new System.Drawing.Point(8, 28);
+            this.addressTextBox.Name = "addressTextBox";
+            this.addressTextBox.Size = new System.Drawing.Size(330, 106);
+            this.addressTextBox.Multiline = true;
+            this.addressTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             //
-            // depthInput
+            // priceAddInput
             //
-            this.depthInput.Location = new System.Drawing.Point(90, 140);
-            this.depthInput.Name = "depthInput";
-            this.depthInput.Size = new System.Drawing.Size(70, 21);
-            this.depthInput.Minimum = new decimal(new int[] { 100000, 0, 0, -2147483648 });
-            this.depthInput.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+            this.priceAddInput.Location = new System.Drawing.Point(90, 140);
+            this.priceAddInput.Name = "priceAddInput";
+            this.priceAddInput.Size = new System.Drawing.Size(70, 21);
+            this.priceAddInput.Minimum = new decimal(new int[] { 100000, 0, 0, -2147483648 });
+            this.priceAddInput.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
             //
-            // outputPathTextBox
+            // multiplierTextBox
             //
-            this.outputPathTextBox.Location = new System.Drawing.Point(270, 140);
-            this.outputPathTextBox.Name = "outputPathTextBox";
-            this.outputPathTextBox.Size = new System.Drawing.Size(68, 21);
-            this.outputPathTextBox.Text = "1";
+            this.multiplierTextBox.Location = new System.Drawing.Point(270, 140);
+            this.multiplierTextBox.Name = "multiplierTextBox";
+            this.multiplierTextBox.Size = new System.Drawing.Size(68, 21);
+            this.multiplierTextBox.Text = "1";
             //
             // filterTextBox
             //
@@ -138,7 +138,7 @@ namespace CopyPP
             this.alwaysConvertCheck.Name = "alwaysConvertCheck";
             this.alwaysConvertCheck.Size = new System.Drawing.Size(165, 22);
             this.alwaysConvertCheck.Text = "描述图片全部下载";
-            this.alwaysConvertCheck.CheckedChanged += new System.EventHandler(this.SyncHeaderFlag);
+            this.alwaysConvertCheck.CheckedChanged += new System.EventHandler(this.SyncAlwaysConvertFlag);
             //
             // convertOnMatchCheck
             //
@@ -146,78 +146,78 @@ namespace CopyPP
             this.convertOnMatchCheck.Name = "convertOnMatchCheck";
             this.convertOnMatchCheck.Size = new System.Drawing.Size(165, 22);
             this.convertOnMatchCheck.Text = "描述图片匹配时下载";
-            this.convertOnMatchCheck.CheckedChanged += new System.EventHandler(this.SyncTagFlag);
+            this.convertOnMatchCheck.CheckedChanged += new System.EventHandler(this.SyncConvertOnMatchFlag);
             //
-            // cacheCheckBox
+            // redrawFirstCheck
             //
-            this.cacheCheckBox.Location = new System.Drawing.Point(8, 254);
-            this.cacheCheckBox.Name = "cacheCheckBox";
-            this.cacheCheckBox.Size = new System.Drawing.Size(165, 22);
-            this.cacheCheckBox.Text = "图片先重绘";
-            this.cacheCheckBox.CheckedChanged += new System.EventHandler(this.SyncClearFlag);
+            this.redrawFirstCheck.Location = new System.Drawing.Point(8, 254);
+            this.redrawFirstCheck.Name = "redrawFirstCheck";
+            this.redrawFirstCheck.Size = new System.Drawing.Size(165, 22);
+            this.redrawFirstCheck.Text = "图片先重绘";
+            this.redrawFirstCheck.CheckedChanged += new System.EventHandler(this.SyncRedrawFirstFlag);
             //
-            // cssCheckBox
+            // removeImageAddressesCheck
             //
-            this.cssCheckBox.Location = new System.Drawing.Point(178, 254);
-            this.cssCheckBox.Name = "cssCheckBox";
-            this.cssCheckBox.Size = new System.Drawing.Size(165, 22);
-            this.cssCheckBox.Text = "去掉描述图片地址";
-            this.cssCheckBox.CheckedChanged += new System.EventHandler(this.SyncNotesFlag);
+            this.removeImageAddressesCheck.Location = new System.Drawing.Point(178, 254);
+            this.removeImageAddressesCheck.Name = "removeImageAddressesCheck";
+            this.removeImageAddressesCheck.Size = new System.Drawing.Size(165, 22);
+            this.removeImageAddressesCheck.Text = "去掉描述图片地址";
+            this.removeImageAddressesCheck.CheckedChanged += new System.EventHandler(this.SyncRemoveImageAddressesFlag);
             //
-            // enableMarkerCheck
+            // removeLinksCheck
             //
-            this.enableMarkerCheck.Location = new System.Drawing.Point(8, 278);
-            this.enableMarkerCheck.Name = "enableMarkerCheck";
-            this.enableMarkerCheck.Size = new System.Drawing.Size(165, 22);
-            this.enableMarkerCheck.Text = "去掉描述超链接";
-            this.enableMarkerCheck.CheckedChanged += new System.EventHandler(this.SyncMarkerFlag);
+            this.removeLinksCheck.Location = new System.Drawing.Point(8, 278);
+            this.removeLinksCheck.Name = "removeLinksCheck";
+            this.removeLinksCheck.Size = new System.Drawing.Size(165, 22);
+            this.removeLinksCheck.Text = "去掉描述超链接";
+            this.removeLinksCheck.CheckedChanged += new System.EventHandler(this.SyncRemoveLinksFlag);
             //
-            // enableBackupCheck
+            // extraPicturesCheck
             //
-            this.enableBackupCheck.Location = new System.Drawing.Point(178, 278);
-            this.enableBackupCheck.Name = "enableBackupCheck";
-            this.enableBackupCheck.Size = new System.Drawing.Size(165, 22);
-            this.enableBackupCheck.Text = "下载附图";
-            this.enableBackupCheck.CheckedChanged += new System.EventHandler(this.SyncBackupFlag);
+            this.extraPicturesCheck.Location = new System.Drawing.Point(178, 278);
+            this.extraPicturesCheck.Name = "extraPicturesCheck";
+            this.extraPicturesCheck.Size = new System.Drawing.Size(165, 22);
+            this.extraPicturesCheck.Text = "下载附图";
+            this.extraPicturesCheck.CheckedChanged += new System.EventHandler(this.SyncExtraPicturesFlag);
             //
-            // enableCacheCheck
+            // skipCopiedCheck
             //
-            this.enableCacheCheck.Location = new System.Drawing.Point(8, 302);
-            this.enableCacheCheck.Name = "enableCacheCheck";
-            this.enableCacheCheck.Size = new System.Drawing.Size(165, 22);
-            this.enableCacheCheck.Text = "不重复抓取";
-            this.enableCacheCheck.CheckedChanged += new System.EventHandler(this.SyncCacheFlag);
+            this.skipCopiedCheck.Location = new System.Drawing.Point(8, 302);
+            this.skipCopiedCheck.Name = "skipCopiedCheck";
+            this.skipCopiedCheck.Size = new System.Drawing.Size(165, 22);
+            this.skipCopiedCheck.Text = "不重复抓取";
+            this.skipCopiedCheck.CheckedChanged += new System.EventHandler(this.SyncSkipCopiedFlag);
             //
-            // cookiesCheckBox
+            // noSellPropsCheck
             //
-            this.cookiesCheckBox.Location = new System.Drawing.Point(178, 302);
-            this.cookiesCheckBox.Name = "cookiesCheckBox";
-            this.cookiesCheckBox.Size = new System.Drawing.Size(165, 22);
-            this.cookiesCheckBox.Text = "不抓销售属性";
-            this.cookiesCheckBox.CheckedChanged += new System.EventHandler(this.SyncIndexFlag);
+            this.noSellPropsCheck.Location = new System.Drawing.Point(178, 302);
+            this.noSellPropsCheck.Name = "noSellPropsCheck";
+            this.noSellPropsCheck.Size = new System.Drawing.Size(165, 22);
+            this.noSellPropsCheck.Text = "不抓销售属性";
+            this.noSellPropsCheck.CheckedChanged += new System.EventHandler(this.SyncNoSellPropsFlag);
             //
-            // enableSummaryCheck
+            // relativeImagePathCheck
             //
-            this.enableSummaryCheck.Location = new System.Drawing.Point(8, 326);
-            this.enableSummaryCheck.Name = "enableSummaryCheck";
-            this.enableSummaryCheck.Size = new System.Drawing.Size(165, 22);
-            this.enableSummaryCheck.Text = "图片用相对地址";
-            this.enableSummaryCheck.CheckedChanged += new System.EventHandler(this.SyncSummaryFlag);
+            this.relativeImagePathCheck.Location = new System.Drawing.Point(8, 326);
+            this.relativeImagePathCheck.Name = "relativeImagePathCheck";
+            this.relativeImagePathCheck.Size = new System.Drawing.Size(165, 22);
+            this.relativeImagePathCheck.Text = "图片用相对地址";
+            this.relativeImagePathCheck.CheckedChanged += new System.EventHandler(this.SyncRelativeImagePathFlag);
             //
-            // enableSellCheck
+            // propertyImagesCheck
             //
-            this.enableSellCheck.Location = new System.Drawing.Point(178, 326);
-            this.enableSellCheck.Name = "enableSellCheck";
-            this.enableSellCheck.Size = new System.Drawing.Size(165, 22);
-            this.enableSellCheck.Text = "下载属性图片";
-            this.enableSellCheck.CheckedChanged += new System.EventHandler(this.SyncSellFlag);
+            this.propertyImagesCheck.Location = new System.Drawing.Point(178, 326);
+            this.propertyImagesCheck.Name = "propertyImagesCheck";
+            this.propertyImagesCheck.Size = new System.Drawing.Size(165, 22);
+            this.propertyImagesCheck.Text = "下载属性图片";
+            this.propertyImagesCheck.CheckedChanged += new System.EventHandler(this.SyncPropertyImagesFlag);
             //
-            // logCheckBox
+            // emsCheck
             //
-            this.logCheckBox.Location = new System.Drawing.Point(8, 350);
-            this.logCheckBox.Name = "logCheckBox";
-            this.logCheckBox.Size = new System.Drawing.Size(165, 22);
-            this.logCheckBox.Text = "EMS快递";
+            this.emsCheck.Location = new System.Drawing.Point(8, 350);
+            this.emsCheck.Name = "emsCheck";
+            this.emsCheck.Size = new System.Drawing.Size(165, 22);
+            this.emsCheck.Text = "EMS快递";
             //
             // copyButton
             //
@@ -225,7 +225,7 @@ namespace CopyPP
             this.copyButton.Name = "copyButton";
             this.copyButton.Size = new System.Drawing.Size(106, 28);
             this.copyButton.Text = "按地址复制";
-            this.copyButton.Click += new System.EventHandler(this.OnActionTwoClick);
+            this.copyButton.Click += new System.EventHandler(this.OnCopyClick);
             //
             // exportButton
             //
@@ -233,7 +233,7 @@ namespace CopyPP
             this.exportButton.Name = "exportButton";
             this.exportButton.Size = new System.Drawing.Size(106, 28);
             this.exportButton.Text = "导出选中宝贝";
-            this.exportButton.Click += new System.EventHandler(this.OnActionOneClick);
+            this.exportButton.Click += new System.EventHandler(this.OnExportClick);
             //
             // loadButton
             //
@@ -241,7 +241,7 @@ namespace CopyPP
             this.loadButton.Name = "loadButton";
             this.loadButton.Size = new System.Drawing.Size(106, 28);
             this.loadButton.Text = "加载宝贝";
-            this.loadButton.Click += new System.EventHandler(this.OnModeOneClick);
+            this.loadButton.Click += new System.EventHandler(this.OnLoadClick);
             //
             // reloadNodeButton
             //
@@ -249,7 +249,7 @@ namespace CopyPP
             this.reloadNodeButton.Name = "reloadNodeButton";
             this.reloadNodeButton.Size = new System.Drawing.Size(106, 28);
             this.reloadNodeButton.Text = "删除并重新加载";
-            this.reloadNodeButton.Click += new System.EventHandler(this.OnModeTwoClick);
+            this.reloadNodeButton.Click += new System.EventHandler(this.OnReloadNodeClick);
             //
             // reloadButton
             //
@@ -267,13 +267,13 @@ namespace CopyPP
             this.startButton.Text = "开始抓取";
             this.startButton.Click += new System.EventHandler(this.OnStartClick);
             //
-            // startWorkerButton
+            // reverseStartButton
             //
-            this.startWorkerButton.Location = new System.Drawing.Point(8, 444);
-            this.startWorkerButton.Name = "startWorkerButton";
-            this.startWorkerButton.Size = new System.Drawing.Size(106, 28);
-            this.startWorkerButton.Text = "倒序抓取";
-            this.startWorkerButton.Click += new System.EventHandler(this.OnStartWorkerClick);
+            this.reverseStartButton.Location = new System.Drawing.Point(8, 444);
+            this.reverseStartButton.Name = "reverseStartButton";
+            this.reverseStartButton.Size = new System.Drawing.Size(106, 28);
+            this.reverseStartButton.Text = "倒序抓取";
+            this.reverseStartButton.Click += new System.EventHandler(this.OnReverseStartClick);
             //
             // stopButton
             //
@@ -307,29 +307,29 @@ namespace CopyPP
             this.invertButton.Text = "反选";
             this.invertButton.Click += new System.EventHandler(this.ToggleAllRows);
             //
-            // clearButton
+            // clearCategoriesButton
             //
-            this.clearButton.Location = new System.Drawing.Point(232, 476);
-            this.clearButton.Name = "clearButton";
-            this.clearButton.Size = new System.Drawing.Size(106, 28);
-            this.clearButton.Text = "清空类目";
-            this.clearButton.Click += new System.EventHandler(this.ClearAllData);
+            this.clearCategoriesButton.Location = new System.Drawing.Point(232, 476);
+            this.clearCategoriesButton.Name = "clearCategoriesButton";
+            this.clearCategoriesButton.Size = new System.Drawing.Size(106, 28);
+            this.clearCategoriesButton.Text = "清空类目";
+            this.clearCategoriesButton.Click += new System.EventHandler(this.ClearCategories);
             //
-            // rebuildButton
+            // syncCategoriesButton
             //
-            this.rebuildButton.Location = new System.Drawing.Point(8, 508);
-            this.rebuildButton.Name = "rebuildButton";
-            this.rebuildButton.Size = new System.Drawing.Size(106, 28);
-            this.rebuildButton.Text = "同步类目";
-            this.rebuildButton.Click += new System.EventHandler(this.RebuildDatabase);
+            this.syncCategoriesButton.Location = new System.Drawing.Point(8, 508);
+            this.syncCategoriesButton.Name = "syncCategoriesButton";
+            this.syncCategoriesButton.Size = new System.Drawing.Size(106, 28);
+            this.syncCategoriesButton.Text = "同步类目";
+            this.syncCategoriesButton.Click += new System.EventHandler(this.SyncCategories);
             //
-            // deleteCategoryButton
+            // syncShopCategoriesButton
             //
-            this.deleteCategoryButton.Location = new System.Drawing.Point(120, 508);
-            this.deleteCategoryButton.Name = "deleteCategoryButton";
-            this.deleteCategoryButton.Size = new System.Drawing.Size(106, 28);
-            this.deleteCategoryButton.Text = "同步店铺分类";
-            this.deleteCategoryButton.Click += new System.EventHandler(this.DeleteSelectedCategory);
+            this.syncShopCategoriesButton.Location = new System.Drawing.Point(120, 508);
+            this.syncShopCategoriesButton.Name = "syncShopCategoriesButton";
+            this.syncShopCategoriesButton.Size = new System.Drawing.Size(106, 28);
+            this.syncShopCategoriesButton.Text = "同步店铺分类";
+            this.syncShopCategoriesButton.Click += new System.EventHandler(this.SyncShopCategories);
             //
             // categoryTree
             //
@@ -351,23 +351,23 @@ namespace CopyPP
             this.LogBox.ReadOnly = true;
             this.LogBox.ScrollBars = System.Windows.Forms.ScrollBars.Both;
             //
+            // itemsTab
+            //
+            this.itemsTab.Controls.Add(this.resultGrid);
+            this.itemsTab.Controls.Add(this.categoryTree);
+            this.itemsTab.Name = "itemsTab";
+            this.itemsTab.Text = "宝贝列表";
+            //
             // logTab
             //
-            this.logTab.Controls.Add(this.resultGrid);
-            this.logTab.Controls.Add(this.categoryTree);
+            this.logTab.Controls.Add(this.LogBox);
             this.logTab.Name = "logTab";
-            this.logTab.Text = "宝贝列表";
-            //
-            // ResultsTab
-            //
-            this.ResultsTab.Controls.Add(this.LogBox);
-            this.ResultsTab.Name = "ResultsTab";
-            this.ResultsTab.Text = "运行日志";
+            this.logTab.Text = "运行日志";
             //
             // mainTabs
             //
+            this.mainTabs.Controls.Add(this.itemsTab);
             this.mainTabs.Controls.Add(this.logTab);
-            this.mainTabs.Controls.Add(this.ResultsTab);
             this.mainTabs.Location = new System.Drawing.Point(346, 8);
             this.mainTabs.Name = "mainTabs";
             this.mainTabs.SelectedIndex = 0;
@@ -383,36 +383,36 @@ namespace CopyPP
             //
             this.ClientSize = new System.Drawing.Size(954, 606);
             this.Controls.Add(this.mainTabs);
-            this.Controls.Add(this.descriptionTextBox);
-            this.Controls.Add(this.outputPathTextBox);
+            this.Controls.Add(this.addressTextBox);
+            this.Controls.Add(this.multiplierTextBox);
             this.Controls.Add(this.filterTextBox);
             this.Controls.Add(this.commandBox);
-            this.Controls.Add(this.depthInput);
+            this.Controls.Add(this.priceAddInput);
             this.Controls.Add(this.alwaysConvertCheck);
             this.Controls.Add(this.convertOnMatchCheck);
-            this.Controls.Add(this.cacheCheckBox);
-            this.Controls.Add(this.cssCheckBox);
-            this.Controls.Add(this.enableMarkerCheck);
-            this.Controls.Add(this.enableBackupCheck);
-            this.Controls.Add(this.enableCacheCheck);
-            this.Controls.Add(this.cookiesCheckBox);
-            this.Controls.Add(this.enableSummaryCheck);
-            this.Controls.Add(this.enableSellCheck);
-            this.Controls.Add(this.logCheckBox);
+            this.Controls.Add(this.redrawFirstCheck);
+            this.Controls.Add(this.removeImageAddressesCheck);
+            this.Controls.Add(this.removeLinksCheck);
+            this.Controls.Add(this.extraPicturesCheck);
+            this.Controls.Add(this.skipCopiedCheck);
+            this.Controls.Add(this.noSellPropsCheck);
+            this.Controls.Add(this.relativeImagePathCheck);
+            this.Controls.Add(this.propertyImagesCheck);
+            this.Controls.Add(this.emsCheck);
             this.Controls.Add(this.copyButton);
             this.Controls.Add(this.exportButton);
             this.Controls.Add(this.loadButton);
             this.Controls.Add(this.reloadNodeButton);
             this.Controls.Add(this.reloadButton);
             this.Controls.Add(this.startButton);
-            this.Controls.Add(this.startWorkerButton);
+            this.Controls.Add(this.reverseStartButton);
             this.Controls.Add(this.stopButton);
             this.Controls.Add(this.checkAllButton);
             this.Controls.Add(this.uncheckAllButton);
             this.Controls.Add(this.invertButton);
-            this.Controls.Add(this.clearButton);
-            this.Controls.Add(this.rebuildButton);
-            this.Controls.Add(this.deleteCategoryButton);
+            this.Controls.Add(this.clearCategoriesButton);
+            this.Controls.Add(this.syncCategoriesButton);
+            this.Controls.Add(this.syncShopCategoriesButton);
             this.Controls.Add(this.addressLabel);
             this.Controls.Add(this.priceAddLabel);
             this.Controls.Add(this.multiplierLabel);
@@ -421,11 +421,11 @@ namespace CopyPP
             this.Name = "Form1";
             this.Text = "淘宝宝贝复制";
             ((System.ComponentModel.ISupportInitialize)(this.resultGrid)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.depthInput)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.priceAddInput)).EndInit();
             this.mainTabs.ResumeLayout(false);
+            this.itemsTab.ResumeLayout(false);
             this.logTab.ResumeLayout(false);
-            this.ResultsTab.ResumeLayout(false);
-            this.ResultsTab.PerformLayout();
+            this.logTab.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -433,42 +433,42 @@ namespace CopyPP
         #endregion
 
         private System.Windows.Forms.TabControl mainTabs;
+        private System.Windows.Forms.TabPage itemsTab;
         private System.Windows.Forms.TabPage logTab;
-        private System.Windows.Forms.TabPage ResultsTab;
         private System.Windows.Forms.TextBox LogBox;
         private System.Windows.Forms.TreeView categoryTree;
         private System.Windows.Forms.DataGrid resultGrid;
-        private System.Windows.Forms.TextBox descriptionTextBox;
-        private System.Windows.Forms.TextBox outputPathTextBox;
+        private System.Windows.Forms.TextBox addressTextBox;
+        private System.Windows.Forms.TextBox multiplierTextBox;
         private System.Windows.Forms.TextBox filterTextBox;
         private System.Windows.Forms.TextBox commandBox;
-        private System.Windows.Forms.NumericUpDown depthInput;
+        private System.Windows.Forms.NumericUpDown priceAddInput;
         private System.Windows.Forms.Timer pumpTimer;
         private System.Windows.Forms.CheckBox alwaysConvertCheck;
         private System.Windows.Forms.CheckBox convertOnMatchCheck;
-        private System.Windows.Forms.CheckBox cacheCheckBox;
-        private System.Windows.Forms.CheckBox cssCheckBox;
-        private System.Windows.Forms.CheckBox enableMarkerCheck;
-        private System.Windows.Forms.CheckBox enableBackupCheck;
-        private System.Windows.Forms.CheckBox enableCacheCheck;
-        private System.Windows.Forms.CheckBox cookiesCheckBox;
-        private System.Windows.Forms.CheckBox enableSummaryCheck;
-        private System.Windows.Forms.CheckBox enableSellCheck;
-        private System.Windows.Forms.CheckBox logCheckBox;
+        private System.Windows.Forms.CheckBox redrawFirstCheck;
+        private System.Windows.Forms.CheckBox removeImageAddressesCheck;
+        private System.Windows.Forms.CheckBox removeLinksCheck;
+        private System.Windows.Forms.CheckBox extraPicturesCheck;
+        private System.Windows.Forms.CheckBox skipCopiedCheck;
+        private System.Windows.Forms.CheckBox noSellPropsCheck;
+        private System.Windows.Forms.CheckBox relativeImagePathCheck;
+        private System.Windows.Forms.CheckBox propertyImagesCheck;
+        private System.Windows.Forms.CheckBox emsCheck;
         private System.Windows.Forms.Button copyButton;
         private System.Windows.Forms.Button exportButton;
         private System.Windows.Forms.Button loadButton;
         private System.Windows.Forms.Button reloadNodeButton;
         private System.Windows.Forms.Button reloadButton;
         private System.Windows.Forms.Button startButton;
-        private System.Windows.Forms.Button startWorkerButton;
+        private System.Windows.Forms.Button reverseStartButton;
         private System.Windows.Forms.Button stopButton;
         private System.Windows.Forms.Button checkAllButton;
         private System.Windows.Forms.Button uncheckAllButton;
         private System.Windows.Forms.Button invertButton;
-        private System.Windows.Forms.Button clearButton;
-        private System.Windows.Forms.Button rebuildButton;
-        private System.Windows.Forms.Button deleteCategoryButton;
+        private System.Windows.Forms.Button clearCategoriesButton;
+        private System.Windows.Forms.Button syncCategoriesButton;
+        private System.Windows.Forms.Button syncShopCategoriesButton;
         private System.Windows.Forms.Label addressLabel;
         private System.Windows.Forms.Label priceAddLabel;
         private System.Windows.Forms.Label multiplierLabel;

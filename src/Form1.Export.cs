@@ -48,10 +48,10 @@ namespace CopyPP
             // text is later parsed as the price multiplier, so a value rejected here never reaches
             // that parse.
             Regex r = new Regex(ProcessMemoryHelper.DecryptPayloadString(15834));
-            if (!r.IsMatch(this.outputPathTextBox.Text.Trim()))
+            if (!r.IsMatch(this.multiplierTextBox.Text.Trim()))
             {
                 System.Windows.Forms.MessageBox.Show(this, ProcessMemoryHelper.DecryptPayloadString(15874));
-                this.outputPathTextBox.Focus();
+                this.multiplierTextBox.Focus();
                 return;
             }
             //检査是否至少选中了一条
@@ -76,7 +76,7 @@ namespace CopyPP
                 this.AppendLog(ProcessMemoryHelper.DecryptPayloadString(15912), 1);
                 return;
             }
-            this.mainTabs.SelectedTab = this.ResultsTab;
+            this.mainTabs.SelectedTab = this.logTab;
             //弹出保存文件对话框
             SaveFileDialog save = new SaveFileDialog();
             save.Filter = ProcessMemoryHelper.DecryptPayloadString(15936);
@@ -113,7 +113,7 @@ namespace CopyPP
                 try
                 {
                     // If the amount cannot be read, 0 is used, so no amount is added.
-                    pMoney = (int)this.depthInput.Value;
+                    pMoney = (int)this.priceAddInput.Value;
                 }
                 catch (Exception)
                 {
@@ -123,7 +123,7 @@ namespace CopyPP
                 {
                     // If the text does not parse as a float, the multiplier falls back to 1, so
                     // the price is left unscaled.
-                    pMoney_1 = float.Parse(this.outputPathTextBox.Text.Trim());
+                    pMoney_1 = float.Parse(this.multiplierTextBox.Text.Trim());
                 }
                 catch (Exception)
                 {
@@ -173,7 +173,7 @@ namespace CopyPP
                         // The skip check runs only when this box is ticked. The id is cut from the
                         // fetched address: it starts 3 characters after the marker and ends at the
                         // next separator, if one appears after position 0.
-                        if (this.enableCacheCheck.Checked)
+                        if (this.skipCopiedCheck.Checked)
                         {
                             try
                             {
@@ -495,11 +495,11 @@ namespace CopyPP
 
                             // The two clean-up options are mutually exclusive. When the first is
                             // ticked, the second is ignored.
-                            if (cssCheckBox.Checked)
+                            if (removeImageAddressesCheck.Checked)
                             {
                                 itemcatperv = StripTagBlocks(itemcatperv);
                             }
-                            else if (enableMarkerCheck.Checked)
+                            else if (removeLinksCheck.Checked)
                             {
                                 itemcatperv = RemoveElementBodies(itemcatperv);
                             }
@@ -547,7 +547,7 @@ namespace CopyPP
                                 // With the summary box unticked, the output field holds the full
                                 // local path of the description image instead of the hash-based
                                 // name.
-                                if (!enableSummaryCheck.Checked)
+                                if (!relativeImagePathCheck.Checked)
                                 {
                                     miaodesnew = descFile;
                                 }
@@ -574,7 +574,7 @@ namespace CopyPP
                             // saved under its hash name, and only downloads that return a
                             // non-empty name are added to the list, numbered from 1 in the order
                             // they are found.
-                            if (sellerTypeIndex > 0 && enableBackupCheck.Checked)
+                            if (sellerTypeIndex > 0 && extraPicturesCheck.Checked)
                             {
                                 strCatID = sourceCode.Substring(sellerTypeIndex);
                                 strCatID = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(18932)));
@@ -606,7 +606,7 @@ namespace CopyPP
                                     sellerTypeIndex = strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(19044));
                                 }
                             }
-                            string Distribution = logCheckBox.Checked ? ProcessMemoryHelper.DecryptPayloadString(19062) : ProcessMemoryHelper.DecryptPayloadString(19056);
+                            string Distribution = emsCheck.Checked ? ProcessMemoryHelper.DecryptPayloadString(19062) : ProcessMemoryHelper.DecryptPayloadString(19056);
                             jj1++;
                             //抓取宝贝库存、状态、简介
                             sellerTypeIndex = sourceCode.LastIndexOf(ProcessMemoryHelper.DecryptPayloadString(19070));
@@ -750,7 +750,7 @@ namespace CopyPP
                                 // unticked and the category is not in the no-variant list. Any
                                 // failure in this block drops the remaining variants but still
                                 // writes the item.
-                                if ((sellerTypeIndex > 0) && (!cookiesCheckBox.Checked) && (!bCatNoSellProp(strCatName)))
+                                if ((sellerTypeIndex > 0) && (!noSellPropsCheck.Checked) && (!bCatNoSellProp(strCatName)))
                                 {
                                     strOnTime = StripSections(strOnTime, ProcessMemoryHelper.DecryptPayloadString(19860));
                                     strOnTime = StripSections(strOnTime, ProcessMemoryHelper.DecryptPayloadString(19878));
@@ -834,7 +834,7 @@ namespace CopyPP
                                                 endsourceCodeTemo = endsourceCodeTemo.Substring(0, endsourceCodeTemo.IndexOf(ProcessMemoryHelper.DecryptPayloadString(20062)));
                                                 // At most MaxParts property images are downloaded
                                                 // for each item.
-                                                if (enableSellCheck.Checked && cnto < MaxParts)
+                                                if (propertyImagesCheck.Checked && cnto < MaxParts)
                                                 {
                                                     begincnt = endsourceCodeTemo.IndexOf(ProcessMemoryHelper.DecryptPayloadString(20074));
                                                     if (begincnt > 0)

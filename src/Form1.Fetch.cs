@@ -75,7 +75,7 @@ namespace CopyPP
             int downtrunk = -1;
             // With the cache box checked, the first pass goes to DownloadImage. Otherwise it
             // starts with DownloadFileWorker.
-            if (cacheCheckBox.Checked)
+            if (redrawFirstCheck.Checked)
             {
                 downtrunk = -1;
             }

@@ -74,7 +74,7 @@ namespace CopyPP
             StopRequested = false;
             resultGrid.DataSource = null;
 
-            mainTabs.SelectedTab = ResultsTab;
+            mainTabs.SelectedTab = logTab;
             if (categoryTree.SelectedNode == null)
             {
                 AppendLog("请先选择分组或者店铺.", 1);
@@ -409,7 +409,7 @@ namespace CopyPP
             #endregion
 
             AppendLog((sqlItemSelect_notin.Length>0 ? "alert:确定排除宝贝的标题[" + sqlItemSelect_notin + "],没有的表示未抓取到宝贝.\r\n":"") + "complete:已完成,这批宝贝数量：" + ds.Tables[0].Rows.Count.ToString(), 1);
-            mainTabs.SelectedTab = logTab;
+            mainTabs.SelectedTab = itemsTab;
         }
 
 

@@ -149,9 +149,9 @@ namespace CopyPP
                     }
 
                     // With isNowY set to 1, these attributes are never stored. 购买提示 and one
-                    // further name are dropped only when cookiesCheckBox is unchecked.
+                    // further name are dropped only when noSellPropsCheck is unchecked.
                     if (isNowY==1 &&
-                        (s1.Equals("描述") || s1.Equals("用户自定义评论") || (!cookiesCheckBox.Checked && (s1.Equals("购买提示") || s1.Equals(ProcessMemoryHelper.DecryptPayloadString(31950)))) || (s1.Equals("正品保证")) || (s1.Equals("颜色分类"))))
+                        (s1.Equals("描述") || s1.Equals("用户自定义评论") || (!noSellPropsCheck.Checked && (s1.Equals("购买提示") || s1.Equals(ProcessMemoryHelper.DecryptPayloadString(31950)))) || (s1.Equals("正品保证")) || (s1.Equals("颜色分类"))))
                     {
                         javastepnum = 10;
                         i = str.IndexOf("<div ");

@@ -114,14 +114,14 @@ namespace CopyPP
         /// </summary>
         public bool IsPropertyHidden(string catid, string SellProps, string attrstr)
         {
-            if (catid.Equals("50011971") && enableSellCheck.Checked == false)
+            if (catid.Equals("50011971") && propertyImagesCheck.Checked == false)
             {
                 return false;
             }
 
             // Any SellProps value longer than 2 characters counts as having sale properties. This
             // check runs after the 50011971 exception, so that category returns false while
-            // enableSellCheck is unchecked, whatever SellProps holds.
+            // propertyImagesCheck is unchecked, whatever SellProps holds.
             if (SellProps.Length > 2)
             {
                 return true;
@@ -188,9 +188,9 @@ namespace CopyPP
             }
         }
 
-        private void ClearAllData(object sender, System.EventArgs e)
+        private void ClearCategories(object sender, System.EventArgs e)
         {
-            mainTabs.SelectedTab = ResultsTab;
+            mainTabs.SelectedTab = logTab;
 
             DataBase bd = new DataBase();
             OleDbCommand oraCmd = new OleDbCommand("delete from T_SellerCat");
@@ -221,13 +221,13 @@ namespace CopyPP
 
             AppendLog("准备开始同步类目...", 1);
 
-            mainTabs.SelectedTab = logTab;
+            mainTabs.SelectedTab = itemsTab;
 
         }
 
-        private void RebuildDatabase(object sender, System.EventArgs e)
+        private void SyncCategories(object sender, System.EventArgs e)
         {
-            mainTabs.SelectedTab = ResultsTab;
+            mainTabs.SelectedTab = logTab;
 
             AppendLog("同步类目...", 1);
 
@@ -238,10 +238,10 @@ namespace CopyPP
             OleDbCommand oraCmd = new OleDbCommand("insert into T_ItemCat (NumId,ParentCid,ParentName,Level,ChangedTime,UpdateCountTime)   SELECT DISTINCT CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint,CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint2,'','',NOW(),NOW() FROM T_Temp_ItemList where item_cat_id<>''");
             bd.ExecuteCmdNonQuery(oraCmd);
             AppendLog("同步类目完成...!", 1);
-            mainTabs.SelectedTab = logTab;
+            mainTabs.SelectedTab = itemsTab;
         }
 
-        private void DeleteSelectedCategory(object sender, System.EventArgs e)
+        private void SyncShopCategories(object sender, System.EventArgs e)
         {
             if (categoryTree.SelectedNode == null)
             {
@@ -298,17 +298,17 @@ namespace CopyPP
             AppendLog("店铺分类已同步。", 1);
         }
         
-        private void OnActionOneClick(object sender, System.EventArgs e)
+        private void OnExportClick(object sender, System.EventArgs e)
         {
             ExportProducts();
         }
 
-        private void OnActionTwoClick(object sender, System.EventArgs e)
+        private void OnCopyClick(object sender, System.EventArgs e)
         {
             DownloadPages();
         }
 
-        private void OnModeTwoClick(object sender, System.EventArgs e)
+        private void OnReloadNodeClick(object sender, System.EventArgs e)
         {
             if (!IsRegistered())
             {
@@ -387,7 +387,7 @@ namespace CopyPP
             }
         }
 
-        private void OnModeOneClick(object sender, System.EventArgs e)
+        private void OnLoadClick(object sender, System.EventArgs e)
         {
             if (!IsRegistered())
             {
@@ -396,7 +396,7 @@ namespace CopyPP
             LoadSelectedNodeData(1);
         }
 
-        private void OnStartWorkerClick(object sender, System.EventArgs e)
+        private void OnReverseStartClick(object sender, System.EventArgs e)
         {
             int orderPos = commandBox.Text.ToLower().LastIndexOf("order by");
 
@@ -407,7 +407,7 @@ namespace CopyPP
         }
 
 
-        private void SyncHeaderFlag(object sender, System.EventArgs e)
+        private void SyncAlwaysConvertFlag(object sender, System.EventArgs e)
         {
             if (alwaysConvertCheck.Checked)
             {
@@ -424,10 +424,10 @@ namespace CopyPP
             }
         }
 
-        private void SyncClearFlag(object sender, System.EventArgs e)
+        private void SyncRedrawFirstFlag(object sender, System.EventArgs e)
         {
             // This option is inverted: the marker file exists while the box is unchecked.
-            if (!cacheCheckBox.Checked)
+            if (!redrawFirstCheck.Checked)
             {
                 // Opening with append=false creates the file or truncates an existing one to
                 // empty. Existence is what carries the setting.
@@ -443,13 +443,13 @@ namespace CopyPP
             }
         }
 
-        private void OnSpacerOneClick(object sender, System.EventArgs e)
+        private void OnPriceAddLabelClick(object sender, System.EventArgs e)
         {
         }
 
-        private void SyncNotesFlag(object sender, System.EventArgs e)
+        private void SyncRemoveImageAddressesFlag(object sender, System.EventArgs e)
         {
-            if (cssCheckBox.Checked)
+            if (removeImageAddressesCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13180), false);
                 writer.Close();
@@ -463,13 +463,13 @@ namespace CopyPP
             }
         }
 
-        private void OnSpacerTwoClick(object sender, System.EventArgs e)
+        private void OnMultiplierLabelClick(object sender, System.EventArgs e)
         {
         }
 
-        private void SyncMarkerFlag(object sender, System.EventArgs e)
+        private void SyncRemoveLinksFlag(object sender, System.EventArgs e)
         {
-            if (enableMarkerCheck.Checked)
+            if (removeLinksCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13264), false);
                 writer.Close();
@@ -484,7 +484,7 @@ namespace CopyPP
 
         }
 
-        private void SyncTagFlag(object sender, System.EventArgs e)
+        private void SyncConvertOnMatchFlag(object sender, System.EventArgs e)
         {
             if (convertOnMatchCheck.Checked)
             {
@@ -499,11 +499,11 @@ namespace CopyPP
             }
         }
 
-        private void SyncBackupFlag(object sender, System.EventArgs e)
+        private void SyncExtraPicturesFlag(object sender, System.EventArgs e)
         {
             try
             {
-                if (enableBackupCheck.Checked)
+                if (extraPicturesCheck.Checked)
                 {
                     StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13456), false);
                     writer.Close();
@@ -521,9 +521,9 @@ namespace CopyPP
 
         }
 
-        private void SyncCacheFlag(object sender, System.EventArgs e)
+        private void SyncSkipCopiedFlag(object sender, System.EventArgs e)
         {
-            if (enableCacheCheck.Checked)
+            if (skipCopiedCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13516), false);
                 writer.Close();
@@ -537,9 +537,9 @@ namespace CopyPP
             }
         }
 
-        private void SyncIndexFlag(object sender, System.EventArgs e)
+        private void SyncNoSellPropsFlag(object sender, System.EventArgs e)
         {
-            if (cookiesCheckBox.Checked)
+            if (noSellPropsCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13606), false);
                 writer.Close();
@@ -553,9 +553,9 @@ namespace CopyPP
             }
         }
 
-        private void SyncSummaryFlag(object sender, System.EventArgs e)
+        private void SyncRelativeImagePathFlag(object sender, System.EventArgs e)
         {
-            if (enableSummaryCheck.Checked)
+            if (relativeImagePathCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13708), false);
                 writer.Close();
@@ -569,9 +569,9 @@ namespace CopyPP
             }
         }
 
-        private void SyncSellFlag(object sender, System.EventArgs e)
+        private void SyncPropertyImagesFlag(object sender, System.EventArgs e)
         {
-            if (enableSellCheck.Checked)
+            if (propertyImagesCheck.Checked)
             {
                 StreamWriter writer = new StreamWriter(Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(13780), false);
                 writer.Close();
@@ -586,7 +586,7 @@ namespace CopyPP
         }
 
 
-        private void OnSpacerThreeClick(object sender, System.EventArgs e)
+        private void OnFilterLabelClick(object sender, System.EventArgs e)
         {
         }
 

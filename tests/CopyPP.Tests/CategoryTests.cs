@@ -19,7 +19,7 @@ namespace CopyPP.Tests
                 "insert into t_temp_itemlist (shop_cat_id,upshop_id,cid) values ('12:34:567',9,'x')",
                 "insert into t_temp_itemlist (shop_cat_id,upshop_id,cid) values ('89',9,'x')");
 
-            Click(main, "clearButton");
+            Click(main, "clearCategoriesButton");
 
             Assert.Empty(Rows("select * from T_SellerCat"));
             Assert.Empty(Rows("select * from T_ItemCat"));
@@ -38,7 +38,7 @@ namespace CopyPP.Tests
                 "insert into T_Temp_ItemList (item_cat_id) values ('162104')",
                 "insert into T_Temp_ItemList (item_cat_id) values ('')");
 
-            Click(main, "rebuildButton");
+            Click(main, "syncCategoriesButton");
 
             Assert.Equal(new[] { "162104|162104", "50010850|50010850" }, Rows("select NumId,ParentCid from T_ItemCat order by NumId"));
             Assert.Empty(Rows("select * from T_ItemCat where ChangedTime is null"));
@@ -68,7 +68,7 @@ namespace CopyPP.Tests
             TreeView tree = Get<TreeView>(main, "categoryTree");
             tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
 
-            Click(main, "deleteCategoryButton");
+            Click(main, "syncShopCategoriesButton");
 
             Assert.Equal(new[] { "0", "1", "4", "6", "8" }, Rows("select cid from T_SellerCat order by cid"));
             Assert.Contains("店铺分类已同步。", Log(main));
@@ -79,7 +79,7 @@ namespace CopyPP.Tests
         {
             Form1 main = NewProgram("insert into T_SellerCat (cid,parent_cid,type) values (2,100,'')");
 
-            Click(main, "deleteCategoryButton");
+            Click(main, "syncShopCategoriesButton");
 
             Assert.Contains("请选择要新增分类的父节点！", Log(main));
             Assert.Single(Rows("select cid from T_SellerCat"));

@@ -19,7 +19,7 @@ namespace CopyPP.Tests
         {
             StartWeb();
             Form1 main = NewProgram();
-            Get<TextBox>(main, "descriptionTextBox").Text = addresses;
+            Get<TextBox>(main, "addressTextBox").Text = addresses;
             foreach (string box in ticked)
             {
                 Get<CheckBox>(main, box).Checked = true;
@@ -42,9 +42,9 @@ namespace CopyPP.Tests
         [Fact]
         public void CopyByAddressListWritesOneLinePerItemWithPricesAndImages()
         {
-            Form1 main = NewCopy(Item1 + "\r\n" + Item2, "enableBackupCheck", "enableSellCheck", "enableMarkerCheck");
-            Get<NumericUpDown>(main, "depthInput").Value = 10;
-            Get<TextBox>(main, "outputPathTextBox").Text = "2";
+            Form1 main = NewCopy(Item1 + "\r\n" + Item2, "extraPicturesCheck", "propertyImagesCheck", "removeLinksCheck");
+            Get<NumericUpDown>(main, "priceAddInput").Value = 10;
+            Get<TextBox>(main, "multiplierTextBox").Text = "2";
             string savePath = NewSavePath();
 
             Answering(() => Click(main, "copyButton"), savePath);
@@ -71,7 +71,7 @@ namespace CopyPP.Tests
         [Fact]
         public void CopyOfANewItemQuotesItsFieldsAndMatchesTheNewItemTemplate()
         {
-            Form1 main = NewCopy("http://auction1.taobao.com/item/1004.htm", "enableSellCheck");
+            Form1 main = NewCopy("http://auction1.taobao.com/item/1004.htm", "propertyImagesCheck");
             string savePath = NewSavePath();
 
             Answering(() => Click(main, "copyButton"), savePath);
@@ -98,7 +98,7 @@ namespace CopyPP.Tests
         [Fact]
         public void CopyWithoutDuplicatesSkipsItemsCopiedBefore()
         {
-            Form1 main = NewCopy(Item1 + "\r\n" + Item2, "enableCacheCheck");
+            Form1 main = NewCopy(Item1 + "\r\n" + Item2, "skipCopiedCheck");
             Answering(() => Click(main, "copyButton"), NewSavePath());
             Assert.Equal(2, Rows("select source_id from d_product").Count);
 
@@ -128,12 +128,12 @@ namespace CopyPP.Tests
         public void CopyChecksTheMultiplierAndTheAddressesBeforeAskingForAFile()
         {
             Form1 main = NewCopy(Item1);
-            Get<TextBox>(main, "outputPathTextBox").Text = "x";
+            Get<TextBox>(main, "multiplierTextBox").Text = "x";
             var messages = Answering(() => Click(main, "copyButton"));
             Assert.Contains(messages, m => m.Contains("加价百分比有误"));
 
-            Get<TextBox>(main, "outputPathTextBox").Text = "1";
-            Get<TextBox>(main, "descriptionTextBox").Text = "http://www.example.com/item/1.htm";
+            Get<TextBox>(main, "multiplierTextBox").Text = "1";
+            Get<TextBox>(main, "addressTextBox").Text = "http://www.example.com/item/1.htm";
             messages = Answering(() => Click(main, "copyButton"));
             Assert.Contains("您没有输入正确的地址！", Log(main));
             Assert.DoesNotContain(messages, m => m.Contains("Save"));

@@ -50,7 +50,7 @@ namespace CopyPP.Tests
         {
             Form1 main = NewCrawl();
 
-            string log = CrawlUntilDone(main, "startWorkerButton");
+            string log = CrawlUntilDone(main, "reverseStartButton");
 
             Assert.EndsWith("order by i.id desc", Get<TextBox>(main, "commandBox").Text);
             Assert.Contains("complete:抓取结束。", log);

@@ -37,7 +37,7 @@ namespace CopyPP.Tests
             DataTable grid = (DataTable)Get<DataGrid>(main, "resultGrid").DataSource;
             Assert.Single(grid.Rows);
             Assert.Equal("夏季碎花连衣裙", grid.Rows[0]["title"]);
-            Assert.Same(Get<TabPage>(main, "logTab"), Get<TabControl>(main, "mainTabs").SelectedTab);
+            Assert.Same(Get<TabPage>(main, "itemsTab"), Get<TabControl>(main, "mainTabs").SelectedTab);
 
             // An item node's text is its title.
             TreeView tree = Get<TreeView>(main, "categoryTree");
