@@ -409,11 +409,11 @@ namespace CopyPP
                             DescCode = DescCode.Replace("  ", "").Replace("charset=gbk", "").Replace("GBK", "").Replace("gb2312", "");
                             if (removeImageAddressesCheck.Checked)
                             {
-                                DescCode = StripTagBlocks(DescCode);
+                                DescCode = RemoveImageAddresses(DescCode);
                             }
                             else if (removeLinksCheck.Checked)
                             {
-                                DescCode = RemoveElementBodies(DescCode);
+                                DescCode = RemoveLinks(DescCode);
                             }
                             it++;
                             //图片数据

@@ -20,7 +20,7 @@ namespace CopyPP
         // 每个宝贝最多下载的属性图片数，0 表示不限段数也不下载属性图片
         private int MaxParts = 24;
         private CookieContainer cookieJar;
-        private bool isLogging = false;
+        private bool isLoggedIn = false;
         private string lastError = "";
         private int imageCount = 0;
         private string currentStep = "";
@@ -133,13 +133,13 @@ namespace CopyPP
             mainTabs.SelectedTab = logTab;
             currentStep = "登录";
             Login();
-            if (!isLogging)
+            if (!isLoggedIn)
             {
                 AppendLog("登录供货商网站失败！", 1);
                 return;
             }
             currentStep = "清空宝贝";
-            ExecuteFixedCommand();
+            ClearCopyItems();
 
             currentStep = "读取店铺宝贝";
             DataBase db = new DataBase();

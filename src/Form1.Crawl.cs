@@ -18,11 +18,11 @@ namespace CopyPP {
         /// <param name="webencoded">網址</param>
         /// <param name="flag">處理次序</param>
         private void CrawlPage(int num, string listmakepath, string referurl, string ssid, string webencoded, int flag) {
-            int sp = 0;
-            int st = 2;
-            string cs = "";
-            int tid = 0;
-            string sc = "";
+            int step = 0;
+            int retries = 2;
+            string html = "";
+            int pos = 0;
+            string nextPageUrl = "";
             webencoded = webencoded.Replace("shop","").Replace("item","").Replace("list","");
             try {
                 do {
@@ -33,164 +33,164 @@ namespace CopyPP {
                     }
                     System.Threading.Thread.Sleep(1000);
                     System.Windows.Forms.Application.DoEvents();
-                    string gu = webencoded;
-                    string sn = "";
+                    string url = webencoded;
+                    string referer = "";
                     //分拣URL
-                    if (gu.IndexOf("&takepath") > 0) {
-                        sn = webencoded;
-                        System.DateTime stu = new System.DateTime(1970, 1, 1);
-                        string ticks = ((System.DateTime.Now.Ticks - stu.Ticks) / 10000).ToString();
-                        gu = gu + "&timest=" + ticks;
+                    if (url.IndexOf("&takepath") > 0) {
+                        referer = webencoded;
+                        System.DateTime epoch = new System.DateTime(1970, 1, 1);
+                        string ticks = ((System.DateTime.Now.Ticks - epoch.Ticks) / 10000).ToString();
+                        url = url + "&timest=" + ticks;
                     }
-                    if (sn.Length > 0) {
-                        cs = FetchTextWithReferer(gu, sn).Replace("&amp;", "&");
+                    if (referer.Length > 0) {
+                        html = FetchTextWithReferer(url, referer).Replace("&amp;", "&");
                     }
                     else {
-                        cs = FetchText(gu).Replace("&amp;", "&");
+                        html = FetchText(url).Replace("&amp;", "&");
                     }
-                    if (cs.IndexOf("该宝贝已下架") > 0) {
+                    if (html.IndexOf("该宝贝已下架") > 0) {
                         this.AppendLog(":" + listmakepath + " - " + referurl + " - " + ssid + " - " + flag + "为非网上销售宝贝!!", 1);
                         return;
                     }
                     else {
-                        cs = cs.Replace("&quot;", "\"");
-                        sp = 1;
-                        tid = cs.LastIndexOf("db.s.taobao.com");
-                        if ((tid < 1)) {
-                            tid = cs.LastIndexOf("http://d.s.taobao.com");
+                        html = html.Replace("&quot;", "\"");
+                        step = 1;
+                        pos = html.LastIndexOf("db.s.taobao.com");
+                        if ((pos < 1)) {
+                            pos = html.LastIndexOf("http://d.s.taobao.com");
                         }
-                        sp = 2;
-                        sc = "";
-                        if ((tid >= 20)) {
-                            sp = 3;
-                            sc = cs.Substring(0, tid);
-                            sc = sc.Substring(sc.LastIndexOf(" "));
-                            sp = 4;
-                            if (((sc.IndexOf("/>") > 0) || (sc.IndexOf("/") > 0))) {
-                                sc = "";
+                        step = 2;
+                        nextPageUrl = "";
+                        if ((pos >= 20)) {
+                            step = 3;
+                            nextPageUrl = html.Substring(0, pos);
+                            nextPageUrl = nextPageUrl.Substring(nextPageUrl.LastIndexOf(" "));
+                            step = 4;
+                            if (((nextPageUrl.IndexOf("/>") > 0) || (nextPageUrl.IndexOf("/") > 0))) {
+                                nextPageUrl = "";
                             }
                             else {
-                                if ((sc.IndexOf("<input type=\"hidden\"") > 0)) {
-                                    tid = sc.LastIndexOf("value=");
-                                    if ((tid > 0)) {
-                                        sp = 5;
-                                        sc = sc.Substring(tid);
-                                        sp = 6;
-                                        sc = sc.Substring(0, sc.IndexOf(">")).Replace(">", "").Replace("<", "").Replace("value=\"", "http://");
-                                        sp = 7;
+                                if ((nextPageUrl.IndexOf("<input type=\"hidden\"") > 0)) {
+                                    pos = nextPageUrl.LastIndexOf("value=");
+                                    if ((pos > 0)) {
+                                        step = 5;
+                                        nextPageUrl = nextPageUrl.Substring(pos);
+                                        step = 6;
+                                        nextPageUrl = nextPageUrl.Substring(0, nextPageUrl.IndexOf(">")).Replace(">", "").Replace("<", "").Replace("value=\"", "http://");
+                                        step = 7;
                                     }
                                 }
                                 else {
-                                    sc = "";
+                                    nextPageUrl = "";
                                 }
                             }
                         }
-                        sp = 8;
-                        tid = cs.IndexOf("<dl class=\"tb-prop tm-preview-prop\">");
-                        if ((tid >= 0)) {
+                        step = 8;
+                        pos = html.IndexOf("<dl class=\"tb-prop tm-preview-prop\">");
+                        if ((pos >= 0)) {
                             break;
                         }
-                        st = (st - 1);
+                        retries = (retries - 1);
                     }
-                } while ((st >= 0));
-                if ((tid > 0)) {
-                    cs = cs.Substring(tid);
+                } while ((retries >= 0));
+                if ((pos > 0)) {
+                    html = html.Substring(pos);
                 }
-                sp = 9;
-                tid = cs.IndexOf("<li class=\"tb-detail-hd\">");
-                if ((tid < 1)) {
-                    tid = cs.IndexOf("<li class=\"tb-detail-hd\">");
+                step = 9;
+                pos = html.IndexOf("<li class=\"tb-detail-hd\">");
+                if ((pos < 1)) {
+                    pos = html.IndexOf("<li class=\"tb-detail-hd\">");
                 }
-                if ((tid < 1)) {
-                    tid = cs.IndexOf("<li class=\"tb-detail-hd\">");
+                if ((pos < 1)) {
+                    pos = html.IndexOf("<li class=\"tb-detail-hd\">");
                 }
-                if ((tid < 1)) {
+                if ((pos < 1)) {
                     this.AppendLog(":" + listmakepath + " - " + referurl + " - " + ssid + " - " + flag + "！！！！无数据読取！！！！！！", 1);
                 }
                 else {
-                    cs = cs.Substring((tid + 2));
-                    sp = 10;
-                    tid = cs.IndexOf("<ul class=\"attributes-list\">");
-                    if ((tid < 0)) {
-                        tid = cs.IndexOf("<ol class=\"attributes-list\">");
+                    html = html.Substring((pos + 2));
+                    step = 10;
+                    pos = html.IndexOf("<ul class=\"attributes-list\">");
+                    if ((pos < 0)) {
+                        pos = html.IndexOf("<ol class=\"attributes-list\">");
                     }
-                    cs = cs.Substring(0, tid);
-                    sp = 11;
-                    tid = cs.IndexOf("<li");
-                    if ((tid < 0)) {
-                        tid = cs.IndexOf("<LI");
+                    html = html.Substring(0, pos);
+                    step = 11;
+                    pos = html.IndexOf("<li");
+                    if ((pos < 0)) {
+                        pos = html.IndexOf("<LI");
                     }
-                    DataBase wqh = new DataBase();
-                    System.Data.OleDb.OleDbCommand wmc = new System.Data.OleDb.OleDbCommand();
-                    int wc = 0;
-                    int nc = 0;
+                    DataBase db = new DataBase();
+                    System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
+                    int added = 0;
+                    int repeated = 0;
                     System.Threading.Thread.Sleep(1000);
                     System.Windows.Forms.Application.DoEvents();
-                    while ((tid > 0)) {
+                    while ((pos > 0)) {
                         if (StopRequested) {
                             return;
                         }
-                        sp = 12;
-                        cs = cs.Substring(tid);
-                        int cntid = cs.IndexOf(">");
-                        if ((cntid < 0)) {
-                            cntid = cs.IndexOf(">");
+                        step = 12;
+                        html = html.Substring(pos);
+                        int cut = html.IndexOf(">");
+                        if ((cut < 0)) {
+                            cut = html.IndexOf(">");
                         }
-                        sp = 13;
-                        if ((cntid > 0)) {
-                            cs = cs.Substring(cntid);
+                        step = 13;
+                        if ((cut > 0)) {
+                            html = html.Substring(cut);
                         }
-                        sp = 14;
-                        cntid=cs.IndexOf("<div class=\"tb-detail-hd\">属性</div>");
-                        if ((cntid < 0)) {
-                            cntid = cs.IndexOf("</li><li><a href=\"http://");
+                        step = 14;
+                        cut=html.IndexOf("<div class=\"tb-detail-hd\">属性</div>");
+                        if ((cut < 0)) {
+                            cut = html.IndexOf("</li><li><a href=\"http://");
                         }
-                        if ((cntid < 0)) {
-                            cntid = cs.IndexOf("</li><li><a href=\"http");
+                        if ((cut < 0)) {
+                            cut = html.IndexOf("</li><li><a href=\"http");
                         }
-                        cs = cs.Substring(cntid);
-                        string tc = cs.Substring(0, cs.IndexOf("\">"));
-                        string sql = tc.TrimEnd('&');
-                        sp = 15;
-                        cs = cs.Substring(((cs.IndexOf(">") + 1)));
-                        string itemid = cs.Substring(0, cs.IndexOf("<")).Trim().Replace(".", "-").Replace("<", "").Replace("&nbsp;", " ").Replace("&#26131;&#30861;-&#26131;&#30861;", "易碎-易碎");
-                        wmc.Parameters.Clear();
-                        wmc.CommandText = "select * from 複製項目網址 where 項目網址=?";
-                        wmc.Parameters.AddWithValue("@url", sql);
-                        wqh.Open();
-                        System.Data.OleDb.OleDbDataReader cr = wqh.ExecuteCmd4Reader(wmc);
-                        if (cr.Read()) {
-                            nc = (nc + 1);
-                            cr.Close();
-                            wqh.Close();
+                        html = html.Substring(cut);
+                        string linkText = html.Substring(0, html.IndexOf("\">"));
+                        string link = linkText.TrimEnd('&');
+                        step = 15;
+                        html = html.Substring(((html.IndexOf(">") + 1)));
+                        string itemid = html.Substring(0, html.IndexOf("<")).Trim().Replace(".", "-").Replace("<", "").Replace("&nbsp;", " ").Replace("&#26131;&#30861;-&#26131;&#30861;", "易碎-易碎");
+                        cmd.Parameters.Clear();
+                        cmd.CommandText = "select * from 複製項目網址 where 項目網址=?";
+                        cmd.Parameters.AddWithValue("@url", link);
+                        db.Open();
+                        System.Data.OleDb.OleDbDataReader reader = db.ExecuteCmd4Reader(cmd);
+                        if (reader.Read()) {
+                            repeated = (repeated + 1);
+                            reader.Close();
+                            db.Close();
                         }
                         else {
-                            cr.Close();
-                            wqh.Close();
-                            wmc.Parameters.Clear();
-                            wmc.CommandText = "insert into 複製項目網址(生成目錄,來路,用戶ID,項目ID,項目網址) values(?,?,?,?,?)";
-                            wmc.Parameters.AddWithValue("@makepath", listmakepath);
-                            wmc.Parameters.AddWithValue("@referer", referurl);
-                            wmc.Parameters.AddWithValue("@ssid", ssid);
-                            wmc.Parameters.AddWithValue("@itemid", itemid);
-                            wmc.Parameters.AddWithValue("@url", sql);
+                            reader.Close();
+                            db.Close();
+                            cmd.Parameters.Clear();
+                            cmd.CommandText = "insert into 複製項目網址(生成目錄,來路,用戶ID,項目ID,項目網址) values(?,?,?,?,?)";
+                            cmd.Parameters.AddWithValue("@makepath", listmakepath);
+                            cmd.Parameters.AddWithValue("@referer", referurl);
+                            cmd.Parameters.AddWithValue("@ssid", ssid);
+                            cmd.Parameters.AddWithValue("@itemid", itemid);
+                            cmd.Parameters.AddWithValue("@url", link);
                             try {
-                                wqh.ExecuteCmdNonQuery(wmc);
-                                wc = (wc + 1);
+                                db.ExecuteCmdNonQuery(cmd);
+                                added = (added + 1);
                             }
-                            catch (System.Exception ce) {
-                                if ((ce.Message.IndexOf("索引或主索引") > 0)) {
+                            catch (System.Exception ex) {
+                                if ((ex.Message.IndexOf("索引或主索引") > 0)) {
                                     this.AppendLog(("無效的項目ID:" 
                                                     + (itemid + "-->項目網址跳轉！！！！")), 1);
                                 }
                                 else {
-                                    this.AppendLog(ce.Message, 1);
+                                    this.AppendLog(ex.Message, 1);
                                 }
                             }
                         }
-                        tid = cs.IndexOf("<li class=\"attributes-list-item\">");
-                        if ((tid < 0)) {
-                            tid = cs.IndexOf("<LI class=\"attributes-list-item\">");
+                        pos = html.IndexOf("<li class=\"attributes-list-item\">");
+                        if ((pos < 0)) {
+                            pos = html.IndexOf("<LI class=\"attributes-list-item\">");
                         }
                     }
                     this.AppendLog((":" 
@@ -198,30 +198,30 @@ namespace CopyPP {
                                     + (referurl + (" - " 
                                     + (ssid + (" - " 
                                     + (flag + "次" 
-                                    + (wc + ("：新增数：" 
-                                    + (nc > 0 ? (nc + "；宝贝ID重复！！") : ""))))))))))), 
+                                    + (added + ("：新增数：" 
+                                    + (repeated > 0 ? (repeated + "；宝贝ID重复！！") : ""))))))))))), 
                             1);
                     System.Threading.Thread.Sleep(500);
                     System.Windows.Forms.Application.DoEvents();
                     System.Threading.Thread.Sleep(500);
                     System.Windows.Forms.Application.DoEvents();
-                    if (((sc.Length > 2) && !StopRequested)) {
+                    if (((nextPageUrl.Length > 2) && !StopRequested)) {
                         flag = (flag + 1);
                         System.Threading.Thread.Sleep(500);
                         System.Windows.Forms.Application.DoEvents();
                         System.Threading.Thread.Sleep(500);
                         System.Windows.Forms.Application.DoEvents();
-                        CrawlPage(num, listmakepath, referurl, ssid, sc, flag);
+                        CrawlPage(num, listmakepath, referurl, ssid, nextPageUrl, flag);
                         System.Threading.Thread.Sleep(500);
                         System.Windows.Forms.Application.DoEvents();
                     }
                 }
             }
             catch (System.Exception exp) {
-                this.AppendLog((sp + exp.Message), 1);
-                System.IO.StreamWriter exl = new System.IO.StreamWriter((System.Windows.Forms.Application.StartupPath + "\\buf-html.txt"), false);
-                exl.WriteLine(cs);
-                exl.Close();
+                this.AppendLog((step + exp.Message), 1);
+                System.IO.StreamWriter dump = new System.IO.StreamWriter((System.Windows.Forms.Application.StartupPath + "\\buf-html.txt"), false);
+                dump.WriteLine(html);
+                dump.Close();
             }
         }
 
@@ -248,78 +248,78 @@ namespace CopyPP {
             while ((this.DownloadState > 0)) {
                 System.Threading.Thread.Sleep(0);
             }
-            string scrpath = DownloadUrl;
-            string aimpath = DownloadPath;
-            string referurl = Referer;
-            int staep = 0;
+            string url = DownloadUrl;
+            string path = DownloadPath;
+            string referer = Referer;
+            int step = 0;
             try {
-                System.Net.HttpWebRequest myReq = ((System.Net.HttpWebRequest)(System.Net.WebRequest.Create(scrpath)));
+                System.Net.HttpWebRequest myReq = ((System.Net.HttpWebRequest)(System.Net.WebRequest.Create(url)));
                 myReq.Timeout = 30000;
-                myReq.Referer = referurl;
-                staep = 1;
+                myReq.Referer = referer;
+                step = 1;
                 myReq.KeepAlive = true;
-                System.Net.HttpWebResponse HWR = ((System.Net.HttpWebResponse)(myReq.GetResponse()));
-                staep = 2;
-                if ((HWR.ContentType.ToString().ToLower().IndexOf("text/html") >= 0)) {
-                    HWR.Close();
-                    aimpath = aimpath.Replace(".jpg",".gif");
-                    DownloadPath = aimpath;
+                System.Net.HttpWebResponse response = ((System.Net.HttpWebResponse)(myReq.GetResponse()));
+                step = 2;
+                if ((response.ContentType.ToString().ToLower().IndexOf("text/html") >= 0)) {
+                    response.Close();
+                    path = path.Replace(".jpg",".gif");
+                    DownloadPath = path;
                 }
-                staep = 3;
-                staep = 31;
-                Bitmap img = new Bitmap(HWR.GetResponseStream());
-                staep = 32;
+                step = 3;
+                step = 31;
+                Bitmap img = new Bitmap(response.GetResponseStream());
+                step = 32;
                 try {
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img);
-                    staep = 33;
+                    step = 33;
                     if (HighQualityEnabled) {
-                        staep = 34;
+                        step = 34;
                         g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                         g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                         g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                        staep = 4;
+                        step = 4;
                     }
                     else {
-                        staep = 35;
+                        step = 35;
                         g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
                         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
-                        staep = 5;
+                        step = 5;
                     }
                     if (((img.Width > 30) && (img.Height > 30))) {
-                        System.Random rd = new System.Random(((int)(System.DateTime.Now.Ticks)));
+                        System.Random random = new System.Random(((int)(System.DateTime.Now.Ticks)));
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(img.Width / 2, img.Height / 2), new System.Drawing.Point((img.Width / 2 + 1), img.Height / 2));
-                        int rx = rd.Next(0, img.Width - 10);
-                        int ry = rd.Next(0, img.Height - 10);
-                        staep = 6;
+                        int rx = random.Next(0, img.Width - 10);
+                        int ry = random.Next(0, img.Height - 10);
+                        step = 6;
                         g.DrawLine(System.Drawing.Pens.Yellow, new System.Drawing.Point(rx, ry), new System.Drawing.Point(rx, ry + 1));
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(rx, img.Height), new System.Drawing.Point((rx + 1), img.Height));
-                        rx = rd.Next(0, img.Width - 10);
-                        ry = rd.Next(0, img.Height - 10);
-                        staep = 7;
+                        rx = random.Next(0, img.Width - 10);
+                        ry = random.Next(0, img.Height - 10);
+                        step = 7;
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(rx, ry), new System.Drawing.Point(rx + 1, ry));
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(img.Width, ry), new System.Drawing.Point(img.Width, ry + 1));
-                        rx = rd.Next(0, img.Width - 10);
-                        ry = rd.Next(0, img.Height - 10);
+                        rx = random.Next(0, img.Width - 10);
+                        ry = random.Next(0, img.Height - 10);
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(rx, ry), new System.Drawing.Point((rx + 1), (ry + 1)));
                     }
-                    staep = 8;
-                    if ((aimpath.ToLower().IndexOf("gif") >= 0)) {
-                        img.Save(aimpath, System.Drawing.Imaging.ImageFormat.Gif);
+                    step = 8;
+                    if ((path.ToLower().IndexOf("gif") >= 0)) {
+                        img.Save(path, System.Drawing.Imaging.ImageFormat.Gif);
                     }
                     else {
-                        img.Save(aimpath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        img.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
-                    staep = 9;
-                    HWR.Close();
+                    step = 9;
+                    response.Close();
                     g.Dispose();
                 }
                 catch (System.Exception) {
                     try {
-                        staep = 10;
-                        Bitmap newfrm = new Bitmap(img.Width, img.Height);
-                        newfrm.SetResolution(img.HorizontalResolution, img.VerticalResolution);
-                        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newfrm);
+                        step = 10;
+                        Bitmap copy = new Bitmap(img.Width, img.Height);
+                        copy.SetResolution(img.HorizontalResolution, img.VerticalResolution);
+                        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(copy);
                         if (HighQualityEnabled) {
                             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                             g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -329,30 +329,30 @@ namespace CopyPP {
                             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
                             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
                         }
-                        staep = 11;
+                        step = 11;
                         g.DrawImage(img, 0, 0);
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(img.Width / 2, img.Height / 2), new System.Drawing.Point(img.Width / 2, img.Height / 2 + 1));
                         g.DrawLine(System.Drawing.Pens.Black, new System.Drawing.Point(0, 0), new System.Drawing.Point(0, 1));
-                        staep = 12;
-                        if ((aimpath.ToLower().IndexOf("gif") >= 0)) {
-                            newfrm.Save(aimpath, System.Drawing.Imaging.ImageFormat.Gif);
+                        step = 12;
+                        if ((path.ToLower().IndexOf("gif") >= 0)) {
+                            copy.Save(path, System.Drawing.Imaging.ImageFormat.Gif);
                         }
                         else {
-                            newfrm.Save(aimpath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                            copy.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                         }
-                        HWR.Close();
+                        response.Close();
                         g.Dispose();
                     }
-                    catch (System.Exception oth) {
-                        throw oth;
+                    catch (System.Exception inner) {
+                        throw inner;
                     }
                 }
                 DownloadState = 2;
             }
             catch (System.Exception exp) {
-                if ((staep != 31)) {
-                    this.AppendLog((staep + ("图片转换：" 
-                                + (exp.Message + scrpath))), 1);
+                if ((step != 31)) {
+                    this.AppendLog((step + ("图片转换：" 
+                                + (exp.Message + url))), 1);
                 }
                 if ((exp.Message.IndexOf("404") >= 0)) {
                     DownloadState = 404;
@@ -368,40 +368,40 @@ namespace CopyPP {
         /// </summary>
         /// <param name="url">原文</param>
         private string PadDecimals(string url) {
-            string tid = url;
+            string result = url;
             try {
-                int nd = tid.IndexOf("//");
+                int nd = result.IndexOf("//");
                 if ((nd < 0)) {
-                    return (tid + ":80");
+                    return (result + ":80");
                 }
                 else {
-                    int md = (tid.Length - nd - 1);
+                    int md = (result.Length - nd - 1);
                     for (int k = 0; (k < (6 - md)); k = (k + 1)) {
-                        tid = (tid + "/");
+                        result = (result + "/");
                     }
-                    return tid;
+                    return result;
                 }
             }
             catch (System.Exception) {
-                return tid;
+                return result;
             }
         }
         
         /// <summary>
         /// logs输出
         /// </summary>
-        /// <param name="tid">保存内容</param>
+        /// <param name="text">保存内容</param>
         /// <param name="type">内容类型</param>
-        private void AppendLog(string tid,int type) {
+        private void AppendLog(string text,int type) {
             if ((type != 3)) {
                 if ((this.LogBox.TextLength > 200000)) {
                     this.LogBox.Text = "";
                     this.LogBox.Clear();
                 }
-                tid = ((System.DateTime.Now.ToString("HH:mm:ss") 
-                            + (tid + "\r\n")));
+                text = ((System.DateTime.Now.ToString("HH:mm:ss") 
+                            + (text + "\r\n")));
                 try {
-                    this.LogBox.AppendText(tid);
+                    this.LogBox.AppendText(text);
                 } catch (System.Exception) {
                 }
             }
@@ -419,7 +419,7 @@ namespace CopyPP {
         /// <summary>
         /// 水印测试
         /// </summary>
-        public void testimg() {
+        public void TestWatermark() {
             Bitmap myimg = ((Bitmap)(System.Drawing.Image.FromFile((System.Windows.Forms.Application.StartupPath + "\\testimg.jpg"))));
             System.Random rd = new System.Random(((int)(System.DateTime.Now.Ticks)));
             for (int rx = 0; (rx < myimg.Width); rx = (rx + rd.Next(1, 1))) {
@@ -465,12 +465,12 @@ namespace CopyPP {
         /// <summary>
         /// 取前若干段
         /// </summary>
-        /// <param name="commawd">原文</param>
-        private string TakeFirstParts(string commawd) {
+        /// <param name="text">原文</param>
+        private string TakeFirstParts(string text) {
             if ((this.MaxParts == 0)) {
-                return commawd;
+                return text;
             }
-            string backstr = commawd;
+            string backstr = text;
             string[] strbox = backstr.Split(';');
             string buffer = "";
             for (int i = 0; ((i < this.MaxParts) 

@@ -29,7 +29,7 @@ namespace CopyPP
             // Progress marker for the current item. It is set to fixed values or incremented along
             // the way and printed in the error log, so a failure can be traced to the step that
             // threw.
-            int jj1 = 0;
+            int step = 0;
             // Cleared before anything else, so a stop requested during an earlier run does not end
             // this one at once.
             this.StopRequested = false;
@@ -108,26 +108,26 @@ namespace CopyPP
                 // Price adjustment is a fixed amount added first, then a multiplier. For example,
                 // with an addition of 5 and a multiplier of 0.9, a price of 20 becomes (20 + 5) ×
                 // 0.9 = 22.5.
-                int pMoney = 0;
-                float pMoney_1 = 1;
+                int priceAdd = 0;
+                float priceMultiplier = 1;
                 try
                 {
                     // If the amount cannot be read, 0 is used, so no amount is added.
-                    pMoney = (int)this.priceAddInput.Value;
+                    priceAdd = (int)this.priceAddInput.Value;
                 }
                 catch (Exception)
                 {
-                    pMoney = 0;
+                    priceAdd = 0;
                 }
                 try
                 {
                     // If the text does not parse as a float, the multiplier falls back to 1, so
                     // the price is left unscaled.
-                    pMoney_1 = float.Parse(this.multiplierTextBox.Text.Trim());
+                    priceMultiplier = float.Parse(this.multiplierTextBox.Text.Trim());
                 }
                 catch (Exception)
                 {
-                    pMoney_1 = 1;
+                    priceMultiplier = 1;
                 }
                 // Counts the ticked rows taken so far. It is compared with 2 in the check for
                 // unregistered use.
@@ -238,7 +238,7 @@ namespace CopyPP
                             httpResponse.Close();
                             Application.DoEvents();
 
-                            jj1++;
+                            step++;
 
                             //抓取相应的数据--宝贝类目
                             string strCatID = "";
@@ -258,9 +258,9 @@ namespace CopyPP
                                 // strCatID is reused as a scratch buffer for all of the cutting
                                 // below. Its value here is not the category id.
                                 strCatID = sourceCode.Substring(sellerTypeIndex + 16, 20);
-                                jj1++;
+                                step++;
                                 strCatID = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17488)));
-                                jj1++;
+                                step++;
                                 if (strCatID.Equals(ProcessMemoryHelper.DecryptPayloadString(17494)))
                                 {
                                     sellerType = ProcessMemoryHelper.DecryptPayloadString(17502);
@@ -279,7 +279,7 @@ namespace CopyPP
                                 sellerType = ProcessMemoryHelper.DecryptPayloadString(17528);
                             }
                             Application.DoEvents();
-                            jj1++;
+                            step++;
                             //======================抓取宝贝类目交易属性实现
                             string userCandidate = ProcessMemoryHelper.DecryptPayloadString(17534);
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17540));
@@ -290,22 +290,22 @@ namespace CopyPP
                                 strCatID = sourceCode.Substring(sellerTypeIndex + 21, 20);
                                 userCandidate = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17584)));
                             }
-                            jj1++;
+                            step++;
                             //抓取宝贝价格
                             string strPrice = "";
                             strPrice = GetPrice(sourceCode);
-                            jj1++;
+                            step++;
                             //实现一口价折扣
-                            if ((pMoney != 0) || (pMoney_1 != 1))
+                            if ((priceAdd != 0) || (priceMultiplier != 1))
                             {
                                 try
                                 {
                                     float price = float.Parse(strPrice);
-                                    if ((price + (float)pMoney) > 0)
+                                    if ((price + (float)priceAdd) > 0)
                                     {
-                                        price += (float)pMoney;
+                                        price += (float)priceAdd;
                                     }
-                                    float price1 = price * pMoney_1;
+                                    float price1 = price * priceMultiplier;
                                     strPrice = price1.ToString();
                                 }
                                 catch (Exception) { }
@@ -314,14 +314,14 @@ namespace CopyPP
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17590));
                             //宝贝属性
                             string strprice1 = ProcessMemoryHelper.DecryptPayloadString(17604);
-                            jj1++;
+                            step++;
                             if (sellerTypeIndex > 0)
                             {
                                 strCatID = sourceCode.Substring(sellerTypeIndex);
                                 strCatID = strCatID.Substring(strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17610)) + 7);
                                 strprice1 = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17624))).Trim();
                             }
-                            jj1++;
+                            step++;
                             //宝贝宽度
                             string strWeight = ProcessMemoryHelper.DecryptPayloadString(17630);
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17642));
@@ -332,7 +332,7 @@ namespace CopyPP
                                 strCatID = sourceCode.Substring(sellerTypeIndex + 23, 50);
                                 strWeight = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17674)));
                             }
-                            jj1++;
+                            step++;
                             //是否是拍下立减后包邮
                             string strJianPackMail = "";
                             string postageText = ProcessMemoryHelper.DecryptPayloadString(17680);
@@ -365,37 +365,37 @@ namespace CopyPP
                                 {
                                     postageText = ProcessMemoryHelper.DecryptPayloadString(17786);
                                 }
-                                jj1 = 1000;
+                                step = 1000;
                             }
                             catch (Exception) { }
-                            jj1 = 1111000;
+                            step = 1111000;
                             //计算宝贝的售价、件重、首件运费、续件费用
                             sellerTypeIndex = strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17792));
-                            jj1 = 1111001;
+                            step = 1111001;
                             string firstPost = ProcessMemoryHelper.DecryptPayloadString(17802);
                             string afterFirstPost = ProcessMemoryHelper.DecryptPayloadString(17810);
                             string emsPost = ProcessMemoryHelper.DecryptPayloadString(17818);
                             if (sellerTypeIndex > 0)
                             {
-                                jj1 = 1111002;
+                                step = 1111002;
                                 strJianPackMail = strJianPackMail.Substring(strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17826)) + 4);
-                                jj1 = 1111003;
+                                step = 1111003;
                                 firstPost = strJianPackMail.Substring(0, strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17836)));
-                                jj1 = 1111004;
+                                step = 1111004;
                                 strJianPackMail = strJianPackMail.Substring(strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17842)) + 4);
-                                jj1 = 1111005;
+                                step = 1111005;
                                 afterFirstPost = strJianPackMail.Substring(0, strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17852)));
-                                jj1 = 1111006;
+                                step = 1111006;
                                 strJianPackMail = strJianPackMail.Substring(strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17858)) + 5);
-                                jj1 = 1111007;
+                                step = 1111007;
                                 emsPost = strJianPackMail.Substring(0, strJianPackMail.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17870)));
-                                jj1 = 1111008;
+                                step = 1111008;
                             }
                             Application.DoEvents();
-                            jj1 = 1111009;
+                            step = 1111009;
                             //获取宝贝图片
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(17876));
-                            jj1 = 1111010;
+                            step = 1111010;
                             string strPropImg = "";
                             if (sellerTypeIndex > 0)
                             {
@@ -429,7 +429,7 @@ namespace CopyPP
                                 }
                             }
                             string itemcatperv = "";
-                            jj1 = 1111024;
+                            step = 1111024;
                             strPropImg = strPropImg.Replace(ProcessMemoryHelper.DecryptPayloadString(18034), ProcessMemoryHelper.DecryptPayloadString(18042));
                             // A length of two characters or fewer counts as no description link,
                             // and the description stays empty.
@@ -446,9 +446,9 @@ namespace CopyPP
                                 stReader.Close();
                                 httpResponse.Close();
                                 Application.DoEvents();
-                                jj1 = 1111025;
+                                step = 1111025;
                                 itemcatperv = itemcatperv.Substring(itemcatperv.IndexOf(ProcessMemoryHelper.DecryptPayloadString(18048)) + 6);
-                                jj1 = 1111026;
+                                step = 1111026;
                                 // When the expected text is missing from the downloaded
                                 // description, the raw text is written to a file under the startup
                                 // folder. Processing then continues and may throw on the cut that
@@ -460,22 +460,22 @@ namespace CopyPP
                                     sw1.Close();
                                 }
                                 itemcatperv = itemcatperv.Substring(0, itemcatperv.LastIndexOf(ProcessMemoryHelper.DecryptPayloadString(18090)));
-                                jj1 = 1111027;
+                                step = 1111027;
 
                                 if (sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(18098)) > 0)
                                 {
-                                    jj1 = 1111028;
+                                    step = 1111028;
                                     int idx = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(18148));
                                     if (idx >= 0)
                                     {
-                                        jj1 = 1111029;
+                                        step = 1111029;
                                         string videoAndPicPrams = sourceCode.Substring(0, idx);
                                         // 27 characters are dropped from the end of the prefix
                                         // before the last marker is searched for. The length test
                                         // keeps that Substring from going below zero.
                                         if (videoAndPicPrams.Length > 28)
                                         {
-                                            jj1 = 1111030;
+                                            step = 1111030;
                                             videoAndPicPrams = videoAndPicPrams.Substring(0, videoAndPicPrams.Length - 27);
                                             idx = videoAndPicPrams.LastIndexOf(ProcessMemoryHelper.DecryptPayloadString(18192));
                                             if (idx >= 0)
@@ -490,24 +490,24 @@ namespace CopyPP
                                         }
                                     }
                                 }
-                                jj1++;
+                                step++;
                             }
 
                             // The two clean-up options are mutually exclusive. When the first is
                             // ticked, the second is ignored.
                             if (removeImageAddressesCheck.Checked)
                             {
-                                itemcatperv = StripTagBlocks(itemcatperv);
+                                itemcatperv = RemoveImageAddresses(itemcatperv);
                             }
                             else if (removeLinksCheck.Checked)
                             {
-                                itemcatperv = RemoveElementBodies(itemcatperv);
+                                itemcatperv = RemoveLinks(itemcatperv);
                             }
 
                             itemcatperv = itemcatperv.Replace(ProcessMemoryHelper.DecryptPayloadString(18540), ProcessMemoryHelper.DecryptPayloadString(18546)).Replace(ProcessMemoryHelper.DecryptPayloadString(18554), "").Replace(ProcessMemoryHelper.DecryptPayloadString(18560), "").Replace(ProcessMemoryHelper.DecryptPayloadString(18566), "");
-                            jj1 = 1111031;
+                            step = 1111031;
                             Application.DoEvents();
-                            jj1 = 2000;
+                            step = 2000;
                             //抓取描述内容
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(18572));
                             string descFile = "";
@@ -551,11 +551,11 @@ namespace CopyPP
                                 {
                                     miaodesnew = descFile;
                                 }
-                                jj1++;
+                                step++;
                                 Application.DoEvents();
                                 DownloadImageFile(content, descFile, tempProURL);
                                 Application.DoEvents();
-                                jj1++;
+                                step++;
                             }
                             Application.DoEvents();
                             // Links in the description are rewritten to point at the local folder
@@ -607,7 +607,7 @@ namespace CopyPP
                                 }
                             }
                             string Distribution = emsCheck.Checked ? ProcessMemoryHelper.DecryptPayloadString(19062) : ProcessMemoryHelper.DecryptPayloadString(19056);
-                            jj1++;
+                            step++;
                             //抓取宝贝库存、状态、简介
                             sellerTypeIndex = sourceCode.LastIndexOf(ProcessMemoryHelper.DecryptPayloadString(19070));
                             string strOnTime = "";
@@ -617,7 +617,7 @@ namespace CopyPP
                             if (sellerTypeIndex > 0)
                             {
                                 strCatID = sourceCode.Substring(sellerTypeIndex);
-                                jj1++;
+                                step++;
                                 sellerTypeIndex = strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(19104));
                                 if (sellerTypeIndex > 0)
                                 {
@@ -625,8 +625,8 @@ namespace CopyPP
                                 }
                                 //获取宝贝库存
                                 strCatID = strCatID.Substring(0, strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(19114)));
-                                jj1++;
-                                jj1 = 10000;
+                                step++;
+                                step = 10000;
                                 Application.DoEvents();
                                 // For these categories the stock text and the output link are
                                 // rewritten according to which pattern the link contains. Only the
@@ -687,7 +687,7 @@ namespace CopyPP
                                 string[] list = ParseScript(strCatID, strCatName, manjian_WL);
                                 Application.DoEvents();
                                 Application.DoEvents();
-                                jj1++;
+                                step++;
                                 //获取宝贝销售属性
                                 strOnTime = list[0];
                                 strSendTime = list[2];
@@ -696,7 +696,7 @@ namespace CopyPP
                                 {
                                     strStock = "";
                                 }
-                                jj1++;
+                                step++;
                             }
                             string propert_Price = "";
                             string baoyoubianhao = "";
@@ -741,7 +741,7 @@ namespace CopyPP
                             string strPropImgList = "";
 
                             Application.DoEvents();
-                            jj1 = 3000;
+                            step = 3000;
                             //获得宝贝属性、图片、属性组合
                             sellerTypeIndex = sourceCode.IndexOf(ProcessMemoryHelper.DecryptPayloadString(19844));
                             try
@@ -763,7 +763,7 @@ namespace CopyPP
                                     }
                                     strCatID = strCatID.Substring(0, sellerTypeIndex);
                                     sellerTypeIndex = strCatID.IndexOf(ProcessMemoryHelper.DecryptPayloadString(19928));
-                                    jj1++;
+                                    step++;
                                     //组合图片
                                     int cnto = 0;
                                     string strSku = "";
@@ -802,16 +802,16 @@ namespace CopyPP
                                         // Variant prices get the same adjustment as the main
                                         // price, so each variant keeps its place relative to the
                                         // item price.
-                                        if ((pMoney != 0) || (pMoney_1 != 1))
+                                        if ((priceAdd != 0) || (priceMultiplier != 1))
                                         {
                                             try
                                             {
                                                 float price = float.Parse(skuPrice);
-                                                if ((price + (float)pMoney) > 0)
+                                                if ((price + (float)priceAdd) > 0)
                                                 {
-                                                    price += (float)pMoney;
+                                                    price += (float)priceAdd;
                                                 }
-                                                float price1 = price * pMoney_1;
+                                                float price1 = price * priceMultiplier;
                                                 skuPrice = price1.ToString();
 
                                             }
@@ -942,7 +942,7 @@ namespace CopyPP
                                     // Removes the trailing separator left by the last name that
                                     // was added.
                                     strItem = strItem.TrimEnd(';');
-                                    jj1++;
+                                    step++;
                                 }
                             }
                             catch (Exception) { }
@@ -1034,8 +1034,8 @@ namespace CopyPP
                         catch (Exception exc)
                         {
                             // Any failure while fetching or parsing skips the item. The URL, the
-                            // message and the jj1 marker are logged, and nCount is not advanced.
-                            AppendLog(ProcessMemoryHelper.DecryptPayloadString(21150) + strURL + ProcessMemoryHelper.DecryptPayloadString(21164) + tempProURL + ProcessMemoryHelper.DecryptPayloadString(21172) + exc.Message + ProcessMemoryHelper.DecryptPayloadString(21184) + jj1.ToString(), 1);
+                            // message and the step marker are logged, and nCount is not advanced.
+                            AppendLog(ProcessMemoryHelper.DecryptPayloadString(21150) + strURL + ProcessMemoryHelper.DecryptPayloadString(21164) + tempProURL + ProcessMemoryHelper.DecryptPayloadString(21172) + exc.Message + ProcessMemoryHelper.DecryptPayloadString(21184) + step.ToString(), 1);
                             //判断验证码是否正确
                             if ((exc.Message.IndexOf(ProcessMemoryHelper.DecryptPayloadString(21200)) > 0) || (exc.Message.ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(21208)) > 0))
                             {

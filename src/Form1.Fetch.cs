@@ -69,18 +69,18 @@ namespace CopyPP
             {
                 return filepath;
             }
-            // downtrunk drives the loop. -1 means the first pass and 0 means use
+            // downloadRoute drives the loop. -1 means the first pass and 0 means use
             // DownloadFileWorker next. 1 is set while that worker runs, 2 after it succeeds, and 3
             // means a second direct DownloadImage pass.
-            int downtrunk = -1;
+            int downloadRoute = -1;
             // With the cache box checked, the first pass goes to DownloadImage. Otherwise it
             // starts with DownloadFileWorker.
             if (redrawFirstCheck.Checked)
             {
-                downtrunk = -1;
+                downloadRoute = -1;
             }
             else
-            { downtrunk = 0; }
+            { downloadRoute = 0; }
             while (true)
             {
                 try
@@ -117,10 +117,10 @@ namespace CopyPP
                     else
                     {
 
-                        if (downtrunk == 0)
+                        if (downloadRoute == 0)
                         {
 
-                            downtrunk = 1;
+                            downloadRoute = 1;
                             DownloadUrl = url;
                             DownloadPath = filepath;
                             DownloadState = 0;
@@ -136,16 +136,16 @@ namespace CopyPP
                             }
 
                             // State 3 is treated as a failed attempt. It costs one reTime, and the
-                            // loop goes back round with downtrunk still 1, so the next pass falls
+                            // loop goes back round with downloadRoute still 1, so the next pass falls
                             // through to the DownloadImage path below.
                             if (DownloadState == 3)
                             {
-                                downtrunk = 1;
+                                downloadRoute = 1;
                                 reTime--;
                                 continue;
                             }
 
-                            downtrunk = 2;
+                            downloadRoute = 2;
                             FileInfo dfinfo = new FileInfo(filepath);
                             // Size in whole kilobytes with integer division. A file under 1024
                             // bytes counts as 0 and gets the placeholder. For example, 900 bytes
@@ -204,21 +204,21 @@ namespace CopyPP
                                 if (DownloadState == 3)
                                 {
                                     reTime--;
-                                    downtrunk = 0; ;
+                                    downloadRoute = 0; ;
                                     continue;
                                 }
 
                             }
                             return filepath;
                         }
-                        if (downtrunk == -1)
+                        if (downloadRoute == -1)
                         {
-                            downtrunk = 0;
+                            downloadRoute = 0;
                         }
                         else
                         {
 
-                            downtrunk = 3;
+                            downloadRoute = 3;
                         }
                         // First or repeat direct fetch with HighQualityEnabled on. Unlike the
                         // DownloadFileWorker branch, this one also passes the referer.
@@ -247,7 +247,7 @@ namespace CopyPP
                         // and uses up one reTime.
                         if (DownloadState == 3)
                         {
-                            downtrunk = 0;
+                            downloadRoute = 0;
                             reTime--;
                             continue;
                         }
@@ -302,7 +302,7 @@ namespace CopyPP
                             {
 
                                 reTime--;
-                                downtrunk = 0; ;
+                                downloadRoute = 0; ;
                                 continue;
                             }
 
@@ -368,8 +368,8 @@ namespace CopyPP
             }
 
             // Starts at -1, so the first pass fetches and redraws directly. DownloadFileWorker is
-            // used only after a redraw failure sets downtrunk to 0.
-            int downtrunk = -1;
+            // used only after a redraw failure sets downloadRoute to 0.
+            int downloadRoute = -1;
             while (true)
             {
                 try
@@ -379,9 +379,9 @@ namespace CopyPP
                         return "";
                     }
 
-                    if (downtrunk == 0)
+                    if (downloadRoute == 0)
                     {
-                        downtrunk = 1;
+                        downloadRoute = 1;
                         DownloadUrl = url;
                         DownloadPath = filepath;
                         DownloadState = 0;
@@ -408,7 +408,7 @@ namespace CopyPP
                             continue;
                         }
 
-                        downtrunk = 2;
+                        downloadRoute = 2;
                         FileInfo dfinfo = new FileInfo(filepath);
                         long dallsize = dfinfo.Length / 1024;
                         // Files under 1 KB count as failed here, and no placeholder is written.
@@ -470,12 +470,12 @@ namespace CopyPP
                         continue;
                     }
 
-                    if (downtrunk == -1)
+                    if (downloadRoute == -1)
                     {
-                        downtrunk = 0;
+                        downloadRoute = 0;
                     }
                     else
-                    { downtrunk = 3; }
+                    { downloadRoute = 3; }
 
                     HttpWebRequest imgReq = (HttpWebRequest)System.Net.HttpWebRequest.Create(url);//建立HttpWebRequest对象
                     imgReq.Timeout = 30000; //设置30s超时
@@ -483,7 +483,7 @@ namespace CopyPP
                     HttpWebResponse imgResult = (HttpWebResponse)imgReq.GetResponse();
                     // On a repeat pass, a response of the checked content type is skipped, uses up
                     // one reTime and the path is renamed before trying again.
-                    if (downtrunk == 3 && imgResult.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38352)) >= 0)
+                    if (downloadRoute == 3 && imgResult.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38352)) >= 0)
                     {
                         imgResult.Close();
                         filepath = filepath.Replace(ProcessMemoryHelper.DecryptPayloadString(38362), ProcessMemoryHelper.DecryptPayloadString(38374));
@@ -491,7 +491,7 @@ namespace CopyPP
                         continue;
                     }
 
-                    downtrunk = 4;
+                    downloadRoute = 4;
                     // new Bitmap throws for data that is not an image. That exception lands in the
                     // outer catch, which has the ".1.jpg" retry and the 3-second wait.
                     Image image = new Bitmap(imgResult.GetResponseStream());
@@ -510,7 +510,7 @@ namespace CopyPP
                     {
                         // A drawing or saving failure switches to the DownloadFileWorker route for
                         // the next pass.
-                        downtrunk = 0;
+                        downloadRoute = 0;
                         reTime--;
                         continue;
                     }
@@ -845,34 +845,34 @@ namespace CopyPP
         /// Returns the price found in the page text, or "1000000" when no marker matches. Markers
         /// are tried in the order shown.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)] public string GetPrice(string reslt)
+        [MethodImpl(MethodImplOptions.NoInlining)] public string GetPrice(string html)
         {
             string nowprice = "1000000";
             string resultString = "";
-            int n = reslt.IndexOf("originalPrice");
+            int n = html.IndexOf("originalPrice");
             if (n > 0)
             {
                 // Skips a fixed 29 characters past "originalPrice" and reads up to the next comma.
                 // This depends on the exact layout of the page text.
-                resultString = reslt.Substring(n + 29);
+                resultString = html.Substring(n + 29);
                 nowprice = resultString.Substring(0, resultString.IndexOf(",")).Trim();
             }
             else
             {
-                n = reslt.IndexOf("tm-price");
+                n = html.IndexOf("tm-price");
                 if (n > 0)
                 {
-                    resultString = reslt.Substring(n);
+                    resultString = html.Substring(n);
                     resultString = resultString.Substring(resultString.IndexOf(">") + 1);
                     nowprice = resultString.Substring(0, resultString.IndexOf("<")).Trim();
 
                     // An empty tm-price tag falls back to the quoted value after "originalPrice".
                     if (nowprice.Length < 1)
                     {
-                        n = reslt.IndexOf("originalPrice");
+                        n = html.IndexOf("originalPrice");
                         if (n > 0)
                         {
-                            resultString = reslt.Substring(n);
+                            resultString = html.Substring(n);
                             resultString = resultString.Substring(resultString.IndexOf("\"") + 1);
                             nowprice = resultString.Substring(0, resultString.IndexOf("\"")).Trim();
                         }
@@ -881,10 +881,10 @@ namespace CopyPP
                 else
                 {
 
-                    n = reslt.IndexOf("counter/price");
+                    n = html.IndexOf("counter/price");
                     if (n >= 0)
                     {
-                        resultString = reslt.Substring(n);
+                        resultString = html.Substring(n);
                         // Moves 7 characters past "amount" and reads up to the next single quote.
                         // If "amount" is missing, IndexOf gives -1 and the cut starts at 6.
                         resultString = resultString.Substring(resultString.IndexOf("amount") + 7);
@@ -894,10 +894,10 @@ namespace CopyPP
                     }
                     else
                     {
-                        n = reslt.IndexOf("originalPrice");
+                        n = html.IndexOf("originalPrice");
                         if (n > 0)
                         {
-                            resultString = reslt.Substring(n + 7, 50);
+                            resultString = html.Substring(n + 7, 50);
                             nowprice = resultString.Substring(0, resultString.IndexOf("\""));
                         }
                     }
@@ -917,11 +917,11 @@ namespace CopyPP
         /// Counts occurrences of "&lt;li" in the text, case-sensitive. The input goes through
         /// ASCII, so any non-ASCII character becomes "?" and resets the match.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)] private int CountListItems(string strTemp)
+        [MethodImpl(MethodImplOptions.NoInlining)] private int CountListItems(string text)
         {
             int tag = 0;
             int i = 0;
-            byte[] tmpascii = ASCIIEncoding.ASCII.GetBytes(strTemp);
+            byte[] tmpascii = ASCIIEncoding.ASCII.GetBytes(text);
             foreach (byte b in tmpascii)
             {
                 

@@ -19,7 +19,7 @@ namespace CopyPP
         /// <summary>
 		/// 清空数据库
 		/// </summary>
-		private void ExecuteFixedCommand()
+		private void ClearCopyItems()
 		{
 			DataBase db = new DataBase();
 			OleDbCommand myCmd = new OleDbCommand();
@@ -69,7 +69,7 @@ namespace CopyPP
         /// <summary>
 		/// 加载选中分组或店铺的宝贝信息
 		/// </summary>
-        private void LoadSelectedNodeData(int j)
+        private void LoadSelectedNodeData(int mode)
         {
             StopRequested = false;
             resultGrid.DataSource = null;
@@ -125,9 +125,9 @@ namespace CopyPP
             OleDbCommand myCmd = new OleDbCommand();
 
             #region 查询条件
-            // j == 2 means delete and reload. Any other value only loads rows that are still
+            // mode == 2 means delete and reload. Any other value only loads rows that are still
             // rec=0.
-            if (j == 2)
+            if (mode == 2)
             {
 
                 AppendLog("正在删除并重新加载所有宝贝....", 1);
@@ -493,11 +493,11 @@ namespace CopyPP
             // The > 0 test misses a match at index 0. Any other position counts as logged in.
             if (webLoginSRCode.IndexOf("操作成功") > 0)
             {
-                isLogging = true;
+                isLoggedIn = true;
             }
             else
             {
-                isLogging = false;
+                isLoggedIn = false;
             }
             return cookieJar;
         }
@@ -547,66 +547,65 @@ namespace CopyPP
 
         /// <summary>
         /// Fetches one listing page, writes every item block found into copyitem, and returns the
-        /// page count the page reports. Page 1 uses strGetUrl as given; later pages rewrite the
+        /// page count the page reports. Page 1 uses listUrl as given; later pages rewrite the
         /// "/auctions/" segment, so a URL without that segment requests page 1 again.
         /// </summary>
-        private int FetchItemPage(int groupType, string supplier_iid, string supplier_shopid, string strPostUrl, string strGetUrl, int pageIndex)
+        private int FetchItemPage(int groupType, string supplier_iid, string supplier_shopid, string groupname, string listUrl, int pageIndex)
         {
             if (pageIndex > 1)
             {
-                strGetUrl = strGetUrl.Replace("/auctions/","/auctions/list_page_"+pageIndex.ToString()+".htm");
+                listUrl = listUrl.Replace("/auctions/","/auctions/list_page_"+pageIndex.ToString()+".htm");
             }
-            HttpWebRequest WebRequestObject = (HttpWebRequest)HttpWebRequest.Create(strGetUrl);
+            HttpWebRequest WebRequestObject = (HttpWebRequest)HttpWebRequest.Create(listUrl);
 
             HttpWebResponse Response = (HttpWebResponse)WebRequestObject.GetResponse();
             StreamReader sr = new StreamReader(Response.GetResponseStream(), System.Text.Encoding.Default);
-            string s = sr.ReadToEnd();
+            string page = sr.ReadToEnd();
             sr.Close();
 
             // Skips the 12 characters of "\"totalPage\":" and takes the next 16, then cuts at the
             // first "}". If the key is missing, IndexOf gives -1 and the start lands at offset 11,
             // and if there is no "}" in those 16 characters, Substring throws.
-            string c = s.Substring(s.IndexOf("\"totalPage\":") + 12, 16);
-            c = c.Substring(0, c.IndexOf("}"));
+            string totalPage = page.Substring(page.IndexOf("\"totalPage\":") + 12, 16);
+            totalPage = totalPage.Substring(0, totalPage.IndexOf("}"));
 
 
             //获取产品区域
-            s = s.Substring(s.IndexOf("\"itemsInfo\""));
+            page = page.Substring(page.IndexOf("\"itemsInfo\""));
 
 
-            int i1 = s.IndexOf("{\"itemId\":");
+            int pos = page.IndexOf("{\"itemId\":");
             DataBase db = new DataBase();
             OleDbCommand myCmd = new OleDbCommand();
-            int j=0;
-            string a1, b1;
+            int itemCount=0;
+            string itemId, title;
             // The test is > 0, not >= 0. After the cut to "itemsInfo" the marker can never be at
             // index 0, so -1 is the only value that ends the loop.
-            while (i1 > 0)
+            while (pos > 0)
             {
                 // The offset 13 and the fixed 32-character slice below assume a fixed item layout.
                 // A shorter remainder makes Substring throw part way through the page, leaving the
                 // earlier rows inserted.
-                s = s.Substring(i1 + 13);
-                a1 = s.Substring(0, 32);
-                s = s.Substring(s.IndexOf("\"itemTitle\":\"") + 13);
-                b1 = s.Substring(0, s.IndexOf("\"")).Trim();
+                page = page.Substring(pos + 13);
+                itemId = page.Substring(0, 32);
+                page = page.Substring(page.IndexOf("\"itemTitle\":\"") + 13);
+                title = page.Substring(0, page.IndexOf("\"")).Trim();
 
                 myCmd.CommandText = "insert into copyitem (itemid,usernick,groupname,title,imgname) values(?,?,?,?,?)";
                 // The values go in the column order of the insert, so supplier_iid becomes itemid,
-                // supplier_shopid becomes usernick, strPostUrl becomes groupname, the title
-                // becomes title and the 32-character slice becomes imgname.
-                SetParameters(myCmd, supplier_iid, supplier_shopid, strPostUrl, b1, a1);
+                // supplier_shopid becomes usernick and the 32-character itemId slice becomes imgname.
+                SetParameters(myCmd, supplier_iid, supplier_shopid, groupname, title, itemId);
                 db.ExecuteCmdNonQuery(myCmd);
 
-                i1 = s.IndexOf("{\"itemId\":");
-                j++;
+                pos = page.IndexOf("{\"itemId\":");
+                itemCount++;
             }
 
-            AppendLog("请求:" + supplier_iid + "(" + strPostUrl + ")  page:" + pageIndex.ToString() + "  j:" + j.ToString(), 1);
+            AppendLog("请求:" + supplier_iid + "(" + groupname + ")  page:" + pageIndex.ToString() + "  j:" + itemCount.ToString(), 1);
 
             // int.Parse throws on anything but an integer, so a page whose totalPage is quoted or
             // padded fails the whole call after its rows are already inserted.
-            return int.Parse(c);
+            return int.Parse(totalPage);
         }
     }
 }

@@ -22,38 +22,38 @@ namespace CopyPP
     {
         private int AddCategoryIfMissing(string categoryId, string parentId)
         {
-            DataBase bd = new DataBase();
-            OleDbCommand oraCmd = new OleDbCommand("select * from T_SellerCat where cid=? and isdir=1 order by cid asc");
-            oraCmd.Parameters.Add("@cid", OleDbType.BigInt).Value = categoryId;
-            bd.Open();
-            OleDbDataReader oraRows = bd.ExecuteCmd4Reader(oraCmd);
+            DataBase db = new DataBase();
+            OleDbCommand cmd = new OleDbCommand("select * from T_SellerCat where cid=? and isdir=1 order by cid asc");
+            cmd.Parameters.Add("@cid", OleDbType.BigInt).Value = categoryId;
+            db.Open();
+            OleDbDataReader reader = db.ExecuteCmd4Reader(cmd);
             // Only rows with isdir=1 count as an existing category, so a non-directory row with
             // the same cid does not stop the insert below.
-            if (oraRows.Read())
+            if (reader.Read())
             {
                 AppendLog("分类" + categoryId + "已存在" + "无需添加！", 1);
 
                 //读完后，务必关掉相关资源
-                oraRows.Close();
-                bd.Close();
+                reader.Close();
+                db.Close();
 
                 return 1;
             }
             else
             {
                 //读完后，务必关掉相关资源
-                oraRows.Close();
-                bd.Close();
+                reader.Close();
+                db.Close();
 			}
             
-            oraCmd.CommandText = "insert into T_SellerCat(cid,parent_cid,type,name,sort_order,is_parent,status,isdir,iscommon,isremarket,isconfim,ensale)" +
+            cmd.CommandText = "insert into T_SellerCat(cid,parent_cid,type,name,sort_order,is_parent,status,isdir,iscommon,isremarket,isconfim,ensale)" +
                 " values(?,?,'',''," + "0" + ",0,'normal',1,'false','false','false',0)";
             // The lookup parameter must be cleared first, because the insert binds two positional
             // '?' values in a fixed order.
-            oraCmd.Parameters.Clear();
-            oraCmd.Parameters.Add("@cid", OleDbType.BigInt).Value = categoryId;
-            oraCmd.Parameters.Add("@parent_cid", OleDbType.BigInt).Value = parentId;
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.Parameters.Clear();
+            cmd.Parameters.Add("@cid", OleDbType.BigInt).Value = categoryId;
+            cmd.Parameters.Add("@parent_cid", OleDbType.BigInt).Value = parentId;
+            db.ExecuteCmdNonQuery(cmd);
 
             // The new category becomes a root node whose text is its id. InsertPropertyNode finds
             // roots by comparing that text.
@@ -192,19 +192,19 @@ namespace CopyPP
         {
             mainTabs.SelectedTab = logTab;
 
-            DataBase bd = new DataBase();
-            OleDbCommand oraCmd = new OleDbCommand("delete from T_SellerCat");
-            bd.ExecuteCmdNonQuery(oraCmd);
+            DataBase db = new DataBase();
+            OleDbCommand cmd = new OleDbCommand("delete from T_SellerCat");
+            db.ExecuteCmdNonQuery(cmd);
             AppendLog("淘宝类目清空完毕！", 1);
 
-            oraCmd.CommandText = "delete from T_ItemCat";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "delete from T_ItemCat";
+            db.ExecuteCmdNonQuery(cmd);
             AppendLog("本地类目清空完毕！", 1);
 
             // Clears the system-added and color flags so that rebuilt categories start without
             // them.
-            oraCmd.CommandText = "update t_propslist set issysadd=0,is_color=0";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "update t_propslist set issysadd=0,is_color=0";
+            db.ExecuteCmdNonQuery(cmd);
 
             // The tree and grid are emptied after the tables, so they never show rows that have
             // been deleted.
@@ -213,8 +213,8 @@ namespace CopyPP
 
             // Resets every item's shop link and sets cid back to the segment after the last ':' of
             // shop_cat_id. For example "1:2:345" gives cid "345".
-            oraCmd.CommandText = "update t_temp_itemlist set upshop_id=0,cid=SUBSTR(shop_cat_id, INSTR(shop_cat_id, ':', -1) + 1, 100)";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "update t_temp_itemlist set upshop_id=0,cid=SUBSTR(shop_cat_id, INSTR(shop_cat_id, ':', -1) + 1, 100)";
+            db.ExecuteCmdNonQuery(cmd);
 
             resultGrid.DataSource = null;
             AppendLog("淘宝目前的店铺宝贝列表已经清空。", 1);
@@ -231,12 +231,12 @@ namespace CopyPP
 
             AppendLog("同步类目...", 1);
 
-            DataBase bd = new DataBase(ProcessMemoryHelper.DecryptPayloadString(12352));
+            DataBase db = new DataBase(ProcessMemoryHelper.DecryptPayloadString(12352));
             // Strips the ':LA:' and ':L' markers from item_cat_id and converts the rest to an
             // integer. The same value fills both NumId and ParentCid. DISTINCT makes a category
             // shared by many items insert once.
-            OleDbCommand oraCmd = new OleDbCommand("insert into T_ItemCat (NumId,ParentCid,ParentName,Level,ChangedTime,UpdateCountTime)   SELECT DISTINCT CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint,CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint2,'','',NOW(),NOW() FROM T_Temp_ItemList where item_cat_id<>''");
-            bd.ExecuteCmdNonQuery(oraCmd);
+            OleDbCommand cmd = new OleDbCommand("insert into T_ItemCat (NumId,ParentCid,ParentName,Level,ChangedTime,UpdateCountTime)   SELECT DISTINCT CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint,CONVERT(replace(replace(item_cat_id, ':LA:', ''),':L',''),'Integer','Integer') as cidint2,'','',NOW(),NOW() FROM T_Temp_ItemList where item_cat_id<>''");
+            db.ExecuteCmdNonQuery(cmd);
             AppendLog("同步类目完成...!", 1);
             mainTabs.SelectedTab = itemsTab;
         }
@@ -268,28 +268,28 @@ namespace CopyPP
                 }
             }
 
-            DataBase bd = new DataBase();
-            OleDbCommand oraCmd = new OleDbCommand();
-            oraCmd.Parameters.Add("@parent_cid", OleDbType.BigInt).Value = rootId;
+            DataBase db = new DataBase();
+            OleDbCommand cmd = new OleDbCommand();
+            cmd.Parameters.Add("@parent_cid", OleDbType.BigInt).Value = rootId;
             // One parameter is bound once and reused by all four deletes, since each statement has
             // exactly one '?'. Row 0 and categories still referenced by seller_cids are kept.
             // Runs first so that it reaches one level further down: children of the selected root's
             // children. It must run while those direct children still exist, because the IN
             // subquery finds them through parent_cid.
-            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid IN(select cid from T_SellerCat where cid<>0 and parent_cid=?) and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid IN(select cid from T_SellerCat where cid<>0 and parent_cid=?) and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
+            db.ExecuteCmdNonQuery(cmd);
 
-            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select seller_cids from t_temp_itemlist)";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select seller_cids from t_temp_itemlist)";
+            db.ExecuteCmdNonQuery(cmd);
 
             // Only rows with an empty type are removed here. The kept id is the text after the
             // last ':' of shop_cat_id, e.g. "12:34:567" gives "567".
-            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and (type IS NULL or type='') and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, ':', -1) + 1, 100) from t_temp_itemlist)";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and (type IS NULL or type='') and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, ':', -1) + 1, 100) from t_temp_itemlist)";
+            db.ExecuteCmdNonQuery(cmd);
 
             // Same rule as above, but cut at the last '-', e.g. "12-567" gives "567".
-            oraCmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
-            bd.ExecuteCmdNonQuery(oraCmd);
+            cmd.CommandText = "delete from T_SellerCat where cid<>0 and parent_cid=? and cid not in(select SUBSTR(shop_cat_id, INSTR(shop_cat_id, '-', -1) + 1, 100) from t_temp_itemlist)";
+            db.ExecuteCmdNonQuery(cmd);
 
             resultGrid.DataSource = null;
             // Reloads the tree from the table so that it drops the deleted categories.
@@ -671,7 +671,7 @@ namespace CopyPP
             return text.Replace("&lt;", "<").Replace("&lsquo;", "‘").Replace("&rsquo;", "’").Replace("&sbquo;", "‚").Replace("&ldquo;", "“").Replace("&rdquo;", "”").Replace("&bdquo;", "„").Replace("&quot;", "\"").Replace("&nbsp;", " ").Replace("&gt;", ">").Replace("&trade;", "™").Replace("&raquo;", "»").Replace("&laquo;", "«").Replace(ProcessMemoryHelper.DecryptPayloadString(14220), ProcessMemoryHelper.DecryptPayloadString(14234)).Replace(ProcessMemoryHelper.DecryptPayloadString(14240), ProcessMemoryHelper.DecryptPayloadString(14260)).Replace("&amp;", "&");
         }
 
-        private string StripTagBlocks(string text)
+        private string RemoveImageAddresses(string text)
         {
             try
             {
@@ -695,7 +695,7 @@ namespace CopyPP
 
         }
 
-        private string RemoveElementBodies(string text)
+        private string RemoveLinks(string text)
         {
             string result = "";
             try
