@@ -173,8 +173,7 @@ namespace CopyPP
                             it++;
 
                             string s_temp = "";
-                            string shop_cat = "";
-                            shop_cat = determineShopCat(htmlCode);
+                            string shop_cat = determineShopCat(htmlCode);
 
                             it = 2000;
 
@@ -216,8 +215,7 @@ namespace CopyPP
                             }
 
                             it++;
-                            string price = "";
-                            price = GetPrice(htmlCode);
+                            string price = GetPrice(htmlCode);
                             it = 9900;
                             int add_value = 0;
                             float multi_value = 1.0f;

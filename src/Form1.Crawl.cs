@@ -229,9 +229,8 @@ namespace CopyPP {
         /// 打开淘宝网页
         /// </summary>
         private void OpenLink() {
-            string target = OpenTarget;
-            if (IsWebLink(target)) {
-                System.Diagnostics.Process.Start(target);
+            if (IsWebLink(OpenTarget)) {
+                System.Diagnostics.Process.Start(OpenTarget);
             }
         }
 
@@ -260,7 +259,7 @@ namespace CopyPP {
                 myReq.KeepAlive = true;
                 System.Net.HttpWebResponse response = ((System.Net.HttpWebResponse)(myReq.GetResponse()));
                 step = 2;
-                if ((response.ContentType.ToString().ToLower().IndexOf("text/html") >= 0)) {
+                if ((response.ContentType.ToLower().IndexOf("text/html") >= 0)) {
                     response.Close();
                     path = path.Replace(".jpg",".gif");
                     DownloadPath = path;
@@ -470,8 +469,7 @@ namespace CopyPP {
             if ((this.MaxParts == 0)) {
                 return text;
             }
-            string backstr = text;
-            string[] strbox = backstr.Split(';');
+            string[] strbox = text.Split(';');
             string buffer = "";
             for (int i = 0; ((i < this.MaxParts) 
                             && (i < strbox.Length)); i++) {

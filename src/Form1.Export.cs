@@ -242,8 +242,7 @@ namespace CopyPP
 
                             //抓取相应的数据--宝贝类目
                             string strCatID = "";
-                            string strCatName = "";
-                            strCatName = determineShopCat(sourceCode);
+                            string strCatName = determineShopCat(sourceCode);
                             Application.DoEvents();
                             //抓取宝贝所属卖家类型
                             string sellerType = "";
@@ -292,8 +291,7 @@ namespace CopyPP
                             }
                             step++;
                             //抓取宝贝价格
-                            string strPrice = "";
-                            strPrice = GetPrice(sourceCode);
+                            string strPrice = GetPrice(sourceCode);
                             step++;
                             //实现一口价折扣
                             if ((priceAdd != 0) || (priceMultiplier != 1))
@@ -301,9 +299,9 @@ namespace CopyPP
                                 try
                                 {
                                     float price = float.Parse(strPrice);
-                                    if ((price + (float)priceAdd) > 0)
+                                    if ((price + priceAdd) > 0)
                                     {
-                                        price += (float)priceAdd;
+                                        price += priceAdd;
                                     }
                                     float price1 = price * priceMultiplier;
                                     strPrice = price1.ToString();
@@ -807,9 +805,9 @@ namespace CopyPP
                                             try
                                             {
                                                 float price = float.Parse(skuPrice);
-                                                if ((price + (float)priceAdd) > 0)
+                                                if ((price + priceAdd) > 0)
                                                 {
-                                                    price += (float)priceAdd;
+                                                    price += priceAdd;
                                                 }
                                                 float price1 = price * priceMultiplier;
                                                 skuPrice = price1.ToString();

@@ -18,31 +18,25 @@ namespace CopyPP
         #region p
         [MethodImpl(MethodImplOptions.NoInlining)] private string FetchText(string url)
         {
-            HttpWebRequest req = (HttpWebRequest)System.Net.HttpWebRequest.Create(url);//建立HttpWebRequest对象
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);//建立HttpWebRequest对象
             req.Timeout = 2 * 60000; //设置2分钟超时
-            HttpWebResponse result = null;//接受HttpWebResponse 的变量
-            result = (HttpWebResponse)req.GetResponse();//从互联网取得网页的响应
-            Stream receviceStream = result.GetResponseStream();//接受 返回的数据流
-            var GbEncoding = Encoding.Default;
-            StreamReader receivceStreamReader = new StreamReader(receviceStream, GbEncoding);//读取返回数据
-            String receviceHtml = receivceStreamReader.ReadToEnd();//将返回数据转换成字符串
-            receivceStreamReader.Close();
+            HttpWebResponse result = (HttpWebResponse)req.GetResponse();//从互联网取得网页的响应
+            StreamReader reader = new StreamReader(result.GetResponseStream(), Encoding.Default);//读取返回数据
+            String html = reader.ReadToEnd();//将返回数据转换成字符串
+            reader.Close();
             result.Close();
-            return receviceHtml;
+            return html;
         }
         [MethodImpl(MethodImplOptions.NoInlining)] private string FetchTextWithReferer(string url, string _refer)
         {
-            HttpWebRequest req = (HttpWebRequest)System.Net.HttpWebRequest.Create(url);//建立HttpWebRequest对象
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);//建立HttpWebRequest对象
             req.Referer =_refer; //设置来源页
-            HttpWebResponse result = null;//接受HttpWebResponse 的变量
-            result = (HttpWebResponse)req.GetResponse();//从互联网取得网页的响应
-            Stream receviceStream = result.GetResponseStream();//接受 返回的数据流
-            var GbEncoding = Encoding.Default;
-            StreamReader receivceStreamReader = new StreamReader(receviceStream, GbEncoding);//读取返回数据
-            String receviceHtml = receivceStreamReader.ReadToEnd();//将返回数据转换成字符串
-            receivceStreamReader.Close();
+            HttpWebResponse result = (HttpWebResponse)req.GetResponse();//从互联网取得网页的响应
+            StreamReader reader = new StreamReader(result.GetResponseStream(), Encoding.Default);//读取返回数据
+            String html = reader.ReadToEnd();//将返回数据转换成字符串
+            reader.Close();
             result.Close();
-            return receviceHtml;
+            return html;
         }
 
         /// <summary>
@@ -427,14 +421,14 @@ namespace CopyPP
                         catch (Exception)
                         { }
 
-                        HttpWebRequest req = (HttpWebRequest)System.Net.HttpWebRequest.Create(url);//建立HttpWebRequest对象
+                        HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);//建立HttpWebRequest对象
                         req.Timeout = 30000; //设置30s超时
                         req.Referer = _refer;
                         HttpWebResponse result = (HttpWebResponse)req.GetResponse();
                         // Only responses whose content type does not contain the checked text are
                         // decoded and redrawn. Other responses rename the path, use up one reTime
                         // and go round the loop again.
-                        if (result.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38294)) < 0)
+                        if (result.ContentType.ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38294)) < 0)
                         {
                             Image photo = new Bitmap(result.GetResponseStream());
                             try
@@ -477,13 +471,13 @@ namespace CopyPP
                     else
                     { downloadRoute = 3; }
 
-                    HttpWebRequest imgReq = (HttpWebRequest)System.Net.HttpWebRequest.Create(url);//建立HttpWebRequest对象
+                    HttpWebRequest imgReq = (HttpWebRequest)HttpWebRequest.Create(url);//建立HttpWebRequest对象
                     imgReq.Timeout = 30000; //设置30s超时
                     imgReq.Referer = _refer;
                     HttpWebResponse imgResult = (HttpWebResponse)imgReq.GetResponse();
                     // On a repeat pass, a response of the checked content type is skipped, uses up
                     // one reTime and the path is renamed before trying again.
-                    if (downloadRoute == 3 && imgResult.ContentType.ToString().ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38352)) >= 0)
+                    if (downloadRoute == 3 && imgResult.ContentType.ToLower().IndexOf(ProcessMemoryHelper.DecryptPayloadString(38352)) >= 0)
                     {
                         imgResult.Close();
                         filepath = filepath.Replace(ProcessMemoryHelper.DecryptPayloadString(38362), ProcessMemoryHelper.DecryptPayloadString(38374));

@@ -20,10 +20,10 @@ namespace CopyPP
         {
             // Three outputs, all returned together: strs[0] collects template lines and image
             // lines, strs[1] collects the attribute text, and strs[2] collects the section
-            // markers. Each starts empty at line 85.
+            // markers. Each starts empty once the template table is checked.
             string[] strs = new string[3]; //返回 值
             // This is taken from the raw input before any of the replacements below, so the
-            // "WF008" test at line 237 always sees the text as it arrived.
+            // "WF008" test of the 模板 rows always sees the text as it arrived.
             string unescaped = UnescapeUnicode(str0);
             lastError = "";
             // Pages that carry a style block are also passed through ParseProductInfo. Its result
@@ -35,7 +35,7 @@ namespace CopyPP
             str0 = str0.Replace(">　<","><");
             int qq=0;
             // qq is set only when this marker is present. The marker is removed from the text, and
-            // qq later turns on the image lookup pass at line 310.
+            // qq later turns on the image lookup pass (qq == 1).
             if (str0.IndexOf("｛代码->文字｝") >= 0)
             {
                 qq = 1;
@@ -728,7 +728,7 @@ namespace CopyPP
                                 rr.Close();
                                 dd.Close();
                                 strs[1] = strs[1].TrimEnd(';', ',') +  "&h"+ strimg + UnescapeUnicode(arrRY[k][0]) + ":" + UnescapeUnicode(arrRY[k][1]) + ",";
-                                // xxm here still holds the key from the line 487 pass, and stays
+                                // xxm here still holds the key from the lookup pass above, and stays
                                 // empty if that pass matched nothing.
                                 if (!xxm.Equals("附属信息"))
                                 {
@@ -785,7 +785,7 @@ namespace CopyPP
                         else
                         {
                             // Every other "ok" row is set back to "kong". Nothing after this loop
-                            // reads the match states, apart from the branch at line 772, which
+                            // reads the match states, apart from the last branch of this method, which
                             // reads only names and values.
                             arrRY[k][2] = "kong";
                         }
@@ -846,7 +846,7 @@ namespace CopyPP
                 strs[2] = "&2" + strs[2].Substring(0, strs[2].Length - 6);
             }
             // Each known shop flag gets its own header marker at the front of strs[0], added only
-            // once, and then returns at once. The branch at line 772 is therefore tried only for
+            // once, and then returns at once. The last branch is therefore tried only for
             // other flags.
             if (flag.Equals("乙店"))
             {
