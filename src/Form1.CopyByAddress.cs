@@ -20,7 +20,7 @@ namespace CopyPP
     {
         private void DownloadPages()
         {
-            int g = 0;
+            int copiedCount = 0;
             string g_AllURL = addressTextBox.Text.Trim();
             int it = 0;
             StopRequested = false;
@@ -891,9 +891,9 @@ namespace CopyPP
                                 emptyColumn4.Replace(ProcessMemoryHelper.DecryptPayloadString(26692), ProcessMemoryHelper.DecryptPayloadString(26698)) + "," +
                                 CsvField(lblSellProp2.Replace(ProcessMemoryHelper.DecryptPayloadString(26716), ProcessMemoryHelper.DecryptPayloadString(26722))) + "," +
                                 emptyColumn6.Replace(ProcessMemoryHelper.DecryptPayloadString(26744), ProcessMemoryHelper.DecryptPayloadString(26750)) + "," +
-                                CsvField(lastError);
+                                CsvField(productInfo);
                             sw.WriteLine(ds);
-                            g++;
+                            copiedCount++;
                             if (p_id.Length > 0)
                             {
                                 //传入抓取过的项目
@@ -934,7 +934,7 @@ namespace CopyPP
 
                 }
                 sw.Close();
-                AppendLog(g + "个宝贝导出完毕!", 1);
+                AppendLog(copiedCount + "个宝贝导出完毕!", 1);
             }
 
         }

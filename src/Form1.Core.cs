@@ -21,7 +21,7 @@ namespace CopyPP
         private int MaxParts = 24;
         private CookieContainer cookieJar;
         private bool isLoggedIn = false;
-        private string lastError = "";
+        private string productInfo = "";
         private int imageCount = 0;
         private string currentStep = "";
         private string baseUrl = "";

@@ -973,7 +973,7 @@ namespace CopyPP
                                 strItem = "";
                             }
                             // The field order here must match the header row written at the start
-                            // of the file. lastError is appended unchanged as the final field.
+                            // of the file. productInfo is appended unchanged as the final field.
                             strLine = strLine + ProcessMemoryHelper.DecryptPayloadString(20646) + strURL.Replace(ProcessMemoryHelper.DecryptPayloadString(20652), ProcessMemoryHelper.DecryptPayloadString(20658))
                                 + ProcessMemoryHelper.DecryptPayloadString(20666) + strCatName
                                 + ProcessMemoryHelper.DecryptPayloadString(20674) + sellerType
@@ -1009,7 +1009,7 @@ namespace CopyPP
                                 + ProcessMemoryHelper.DecryptPayloadString(20982) + ItemCatName
                                 + ProcessMemoryHelper.DecryptPayloadString(20992) + strItem.Replace(ProcessMemoryHelper.DecryptPayloadString(21002), ProcessMemoryHelper.DecryptPayloadString(21008))
                                 + ProcessMemoryHelper.DecryptPayloadString(21016) + valTo.Replace(ProcessMemoryHelper.DecryptPayloadString(21030), ProcessMemoryHelper.DecryptPayloadString(21036))
-                                + ProcessMemoryHelper.DecryptPayloadString(21044) + lastError;
+                                + ProcessMemoryHelper.DecryptPayloadString(21044) + productInfo;
                             //写入数据
                             swResult.WriteLine(strLine);
                             // After the line is written, the item id is recorded so that a later

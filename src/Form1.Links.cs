@@ -22,12 +22,12 @@ namespace CopyPP
         {
             DataBase Base = new DataBase();
             OleDbCommand SqlCom = new OleDbCommand();
-            DataBase b1 = new DataBase();
-            OleDbCommand sqlc = new OleDbCommand(ProcessMemoryHelper.DecryptPayloadString(14356));
-            b1.ExecuteCmdNonQuery(sqlc);
-            sqlc.CommandText = ProcessMemoryHelper.DecryptPayloadString(14448);
-            b1.Open();
-            OleDbDataReader reader = b1.ExecuteCmd4Reader(sqlc);
+            DataBase readDb = new DataBase();
+            OleDbCommand readCmd = new OleDbCommand(ProcessMemoryHelper.DecryptPayloadString(14356));
+            readDb.ExecuteCmdNonQuery(readCmd);
+            readCmd.CommandText = ProcessMemoryHelper.DecryptPayloadString(14448);
+            readDb.Open();
+            OleDbDataReader reader = readDb.ExecuteCmd4Reader(readCmd);
             while (reader.Read())
             {
                 string uname = reader.GetString(0);
@@ -44,7 +44,7 @@ namespace CopyPP
                 Base.ExecuteCmdNonQuery(SqlCom);
             }
             reader.Close();
-            b1.Close();
+            readDb.Close();
         }
 
         private string StripSections(string text, string marker)
@@ -198,29 +198,29 @@ namespace CopyPP
                 string doMain = reader.GetString(1);
                 HttpWebRequest web = (HttpWebRequest)WebRequest.Create(ProcessMemoryHelper.DecryptPayloadString(15298) + key + ProcessMemoryHelper.DecryptPayloadString(15422));
                 HttpWebResponse response = (HttpWebResponse)web.GetResponse();
-                StreamReader reader1 = new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
-                string retstr = reader1.ReadToEnd();
-                reader1.Close();
+                StreamReader pageReader = new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
+                string page = pageReader.ReadToEnd();
+                pageReader.Close();
                 response.Close();
-                if (retstr.IndexOf(ProcessMemoryHelper.DecryptPayloadString(15482)) >= 0)
+                if (page.IndexOf(ProcessMemoryHelper.DecryptPayloadString(15482)) >= 0)
                 {
-                    StreamWriter swff = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15508), true, System.Text.Encoding.UTF8);
-                    swff.WriteLine(key + ProcessMemoryHelper.DecryptPayloadString(15530) + doMain);
-                    swff.Close();
+                    StreamWriter writer = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15508), true, System.Text.Encoding.UTF8);
+                    writer.WriteLine(key + ProcessMemoryHelper.DecryptPayloadString(15530) + doMain);
+                    writer.Close();
                     AppendLog(ProcessMemoryHelper.DecryptPayloadString(15536) + key + ProcessMemoryHelper.DecryptPayloadString(15554) + doMain + ProcessMemoryHelper.DecryptPayloadString(15560), 1);
                 }
-                else if (retstr.IndexOf(ProcessMemoryHelper.DecryptPayloadString(15574)) >= 0)
+                else if (page.IndexOf(ProcessMemoryHelper.DecryptPayloadString(15574)) >= 0)
                 {
-                    StreamWriter swff1 = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15622) + key + ProcessMemoryHelper.DecryptPayloadString(15638), false, System.Text.Encoding.UTF8);
-                    swff1.WriteLine(retstr);
-                    swff1.Close();
+                    StreamWriter writer = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15622) + key + ProcessMemoryHelper.DecryptPayloadString(15638), false, System.Text.Encoding.UTF8);
+                    writer.WriteLine(page);
+                    writer.Close();
                     AppendLog(ProcessMemoryHelper.DecryptPayloadString(15650) + key + ProcessMemoryHelper.DecryptPayloadString(15668) + doMain + ProcessMemoryHelper.DecryptPayloadString(15674), 1);
                 }
                 else
                 {
-                    StreamWriter swff2 = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15688) + key + ProcessMemoryHelper.DecryptPayloadString(15704), false, System.Text.Encoding.UTF8);
-                    swff2.WriteLine(retstr);
-                    swff2.Close();
+                    StreamWriter writer = new StreamWriter(System.Windows.Forms.Application.StartupPath + ProcessMemoryHelper.DecryptPayloadString(15688) + key + ProcessMemoryHelper.DecryptPayloadString(15704), false, System.Text.Encoding.UTF8);
+                    writer.WriteLine(page);
+                    writer.Close();
                     AppendLog(ProcessMemoryHelper.DecryptPayloadString(15716) + key + ProcessMemoryHelper.DecryptPayloadString(15734) + doMain + ProcessMemoryHelper.DecryptPayloadString(15740), 1);
                 }
             }

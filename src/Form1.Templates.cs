@@ -25,12 +25,12 @@ namespace CopyPP
             // This is taken from the raw input before any of the replacements below, so the
             // "WF008" test of the 模板 rows always sees the text as it arrived.
             string unescaped = UnescapeUnicode(str0);
-            lastError = "";
+            productInfo = "";
             // Pages that carry a style block are also passed through ParseProductInfo. Its result
-            // becomes lastError, which is reset to empty just above.
+            // becomes productInfo, which is reset to empty just above.
             if (str0.IndexOf("<style") >= 0 || str0.IndexOf("<STYLE") >= 0)
             {
-                lastError = ParseProductInfo(str0);
+                productInfo = ParseProductInfo(str0);
             }
             str0 = str0.Replace(">　<","><");
             int qq=0;
