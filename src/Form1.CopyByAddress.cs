@@ -674,17 +674,17 @@ namespace CopyPP
                                         }
                                         if (propName.IndexOf("/") >= 0)
                                         {
-                                            string aaa = propValue;
+                                            string swap = propValue;
                                             propValue = propName;
-                                            propName = aaa;
+                                            propName = swap;
                                         }
 
                                         //再处理一下冒号的问题
                                         if (propValue.IndexOf(":") >= 0)
                                         {
-                                            string bbb = propName;
+                                            string swap = propName;
                                             propName = propValue;
-                                            propValue = bbb;
+                                            propValue = swap;
                                         }
 
                                         s_temp = s_temp.Substring(s_temp.IndexOf("<TD class=tdprops>") + 10);
@@ -713,28 +713,28 @@ namespace CopyPP
                                         {
                                             //第一次引入该类属性
                                             HasProp = HasProp + propValue + "[,]";
-                                            int k1 = htmlCode.IndexOf("<" + "strong>" + propValue);
-                                            if (k1 >= 0)
+                                            int selectPos = htmlCode.IndexOf("<" + "strong>" + propValue);
+                                            if (selectPos >= 0)
                                             {
-                                                string k2 = htmlCode.Substring(k1);
-                                                k2 = k2.Substring(0, k2.IndexOf("</select>"));
+                                                string selectHtml = htmlCode.Substring(selectPos);
+                                                selectHtml = selectHtml.Substring(0, selectHtml.IndexOf("</select>"));
                                                 if (propertyImagesCheck.Checked && i_CC < MaxParts)
                                                 {
-                                                    k1 = k2.IndexOf("<" + "option>");
-                                                    if (k1 > 0)
+                                                    selectPos = selectHtml.IndexOf("<" + "option>");
+                                                    if (selectPos > 0)
                                                     {
                                                         try
                                                         {
-                                                            string addValue = k2.Substring(k1 + 15);
+                                                            string addValue = selectHtml.Substring(selectPos + 15);
                                                             addValue = addValue.Substring(0, addValue.IndexOf("</"));
                                                             if (addValue.IndexOf("请选择") > 0)
                                                             {
                                                                 addValue = addValue.Replace("&", "&amp;");
-                                                                string addValu3 = GetMD5(addValue, "").ToLower();
-                                                                string local_addV = local_save_path + "\\" + addValu3 + ".jpg";
+                                                                string addValueKey = GetMD5(addValue, "").ToLower();
+                                                                string local_addV = local_save_path + "\\" + addValueKey + ".jpg";
                                                                 DownloadImageFile(addValue, local_addV, s_url);
                                                                 AppendLog("标准29页面，属性常规里面的几成新，新值是:" + addValue, 1);
-                                                                AllProp_SubCat += addValu3 + ".jpg;" + propValue + "0;";
+                                                                AllProp_SubCat += addValueKey + ".jpg;" + propValue + "0;";
                                                                 i_CC++;
                                                             }
                                                         }
@@ -745,20 +745,20 @@ namespace CopyPP
                                                 it = 3000002;
 
                                                 string newPropValue = "";
-                                                k1 = k2.IndexOf("v_have");
+                                                selectPos = selectHtml.IndexOf("v_have");
 
-                                                if (k1 >= 0)
+                                                if (selectPos >= 0)
                                                 {
-                                                    k2 = k2.Substring(k1 + 7);
-                                                    newPropValue = k2.Substring(0, k2.IndexOf("\""));
+                                                    selectHtml = selectHtml.Substring(selectPos + 7);
+                                                    newPropValue = selectHtml.Substring(0, selectHtml.IndexOf("\""));
                                                 }
                                                 else
                                                 {
-                                                    k1 = k2.IndexOf("/v_have");
-                                                    if (k1 >= 0)
+                                                    selectPos = selectHtml.IndexOf("/v_have");
+                                                    if (selectPos >= 0)
                                                     {
-                                                        k2 = k2.Substring(k1 + 6);
-                                                        newPropValue = k2.Substring(0, k2.IndexOf("\""));
+                                                        selectHtml = selectHtml.Substring(selectPos + 6);
+                                                        newPropValue = selectHtml.Substring(0, selectHtml.IndexOf("\""));
                                                     }
                                                 }
                                                 if (lblSellProp2.IndexOf(propValue) < 0 && propValue.Length > 1 && newPropValue.Length > 0)
@@ -788,12 +788,12 @@ namespace CopyPP
                                         {
                                             it = 3000005;
                                             ValuateProperty = ValuateProperty + propName + "[,]";
-                                            int k1 = htmlCode.IndexOf("<" + "strong>" + propName);
-                                            if (k1 >= 0)
+                                            int selectPos = htmlCode.IndexOf("<" + "strong>" + propName);
+                                            if (selectPos >= 0)
                                             {
-                                                string k2 = htmlCode.Substring(k1);
-                                                k2 = k2.Substring(k2.IndexOf("</select>") + 6);
-                                                string sPropV = k2.Substring(0, k2.IndexOf("</select>"));
+                                                string selectHtml = htmlCode.Substring(selectPos);
+                                                selectHtml = selectHtml.Substring(selectHtml.IndexOf("</select>") + 6);
+                                                string sPropV = selectHtml.Substring(0, selectHtml.IndexOf("</select>"));
                                                 it = 3000006;
                                                 if (lblSellProp2.IndexOf(propName) < 0 && propName.Length > 1)
                                                 {

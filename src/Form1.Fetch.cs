@@ -15,7 +15,7 @@ namespace CopyPP
 {
     public partial class Form1 : System.Windows.Forms.Form
     {
-        #region p
+        #region 网页抓取与解析
         [MethodImpl(MethodImplOptions.NoInlining)] private string FetchText(string url)
         {
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);//建立HttpWebRequest对象
@@ -140,14 +140,14 @@ namespace CopyPP
                             }
 
                             downloadRoute = 2;
-                            FileInfo dfinfo = new FileInfo(filepath);
+                            FileInfo fileInfo = new FileInfo(filepath);
                             // Size in whole kilobytes with integer division. A file under 1024
                             // bytes counts as 0 and gets the placeholder. For example, 900 bytes
                             // gives 0, and 600000 bytes gives 585.
-                            long dallsize = dfinfo.Length / 1024;
+                            long sizeInKb = fileInfo.Length / 1024;
 
                             // The placeholder overwrites the small file already at this path.
-                            if (dallsize == 0)
+                            if (sizeInKb == 0)
                             {
                                 try
                                 {
@@ -168,7 +168,7 @@ namespace CopyPP
                             // A file over 512 KB is deleted and fetched once more through
                             // DownloadImage with HighQualityEnabled off. reUp keeps this to one
                             // time per call.
-                            if ((dallsize > 512 && reUp > 0) || DownloadState == 3)
+                            if ((sizeInKb > 512 && reUp > 0) || DownloadState == 3)
                             {
 
                                 reUp--;
@@ -403,14 +403,14 @@ namespace CopyPP
                         }
 
                         downloadRoute = 2;
-                        FileInfo dfinfo = new FileInfo(filepath);
-                        long dallsize = dfinfo.Length / 1024;
+                        FileInfo fileInfo = new FileInfo(filepath);
+                        long sizeInKb = fileInfo.Length / 1024;
                         // Files under 1 KB count as failed here, and no placeholder is written.
-                        if (dallsize == 0)
+                        if (sizeInKb == 0)
                         {
                             return "";
                         }
-                        if (dallsize <= 512 || reUp <= 0)
+                        if (sizeInKb <= 512 || reUp <= 0)
                         {
                             return filepath;
                         }

@@ -425,31 +425,31 @@ namespace CopyPP
             while (myReader.Read())
             {
                 TreeNode nGroup = new TreeNode(myReader.GetString(0));
-                DataBase db1 = new DataBase();
-                OleDbCommand myCmd1 = new OleDbCommand("select usernick from copyitem where groupname=? group by usernick");
-                SetParameters(myCmd1, myReader.GetString(0));
-                db1.Open();
-                OleDbDataReader myReader1 = db1.ExecuteCmd4Reader(myCmd1);
-                while (myReader1.Read())
+                DataBase shopDb = new DataBase();
+                OleDbCommand shopCmd = new OleDbCommand("select usernick from copyitem where groupname=? group by usernick");
+                SetParameters(shopCmd, myReader.GetString(0));
+                shopDb.Open();
+                OleDbDataReader shopReader = shopDb.ExecuteCmd4Reader(shopCmd);
+                while (shopReader.Read())
                 {
-                    TreeNode nShop = new TreeNode(myReader1.GetString(0));
-                    DataBase db4 = new DataBase();
-                    OleDbCommand myCmd4 = new OleDbCommand("select title from copyitem where groupname=? and usernick=? group by title");
-                    SetParameters(myCmd4, myReader.GetString(0), myReader1.GetString(0));
-                    db4.Open();
-                    OleDbDataReader myReader4 = db4.ExecuteCmd4Reader(myCmd4);
-                    while (myReader4.Read())
+                    TreeNode nShop = new TreeNode(shopReader.GetString(0));
+                    DataBase titleDb = new DataBase();
+                    OleDbCommand titleCmd = new OleDbCommand("select title from copyitem where groupname=? and usernick=? group by title");
+                    SetParameters(titleCmd, myReader.GetString(0), shopReader.GetString(0));
+                    titleDb.Open();
+                    OleDbDataReader titleReader = titleDb.ExecuteCmd4Reader(titleCmd);
+                    while (titleReader.Read())
                     {
-                        nShop.Nodes.Add(new TreeNode(myReader4.GetString(0)));
+                        nShop.Nodes.Add(new TreeNode(titleReader.GetString(0)));
 
                     }
-                    myReader4.Close();
-                    db4.Close();
+                    titleReader.Close();
+                    titleDb.Close();
                     nGroup.Nodes.Add(nShop);
                 }
 
-                myReader1.Close();
-                db1.Close();
+                shopReader.Close();
+                shopDb.Close();
                 this.categoryTree.Nodes.Add(nGroup);
             }
             myReader.Close();
