@@ -25,6 +25,18 @@ namespace CopyPP.Tests
     {
         private static int webPort;
 
+        static Harness()
+        {
+            // Mono finalizes the closed message boxes and save dialogs at exit, after the font of
+            // the Form1 that owns them, and the layout this starts crashes the runner: finalize
+            // them while their owner is whole.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            };
+        }
+
         public static string Dir
         {
             get { return Application.StartupPath; }
